@@ -1,0 +1,18 @@
+using PCLStorage;
+using SQLite;
+using SQLiteNetExtensionsAsync.Extensions;
+
+using ObneRia.Core.Models;
+
+namespace ObneRia.Core.Repositories
+{
+	/// <summary>
+	/// Adds nothing to the base repository; the CreditCard table is created on construction.
+	/// </summary>
+	public class CreditCardRepository : BaseRepository<CreditCard>, ICreditCardRepository
+	{
+		public CreditCardRepository()
+		{
+		}
+	}
+}

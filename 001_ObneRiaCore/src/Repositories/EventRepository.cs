@@ -1,0 +1,19 @@
+using PCLStorage;
+using SQLite;
+using SQLiteNetExtensionsAsync.Extensions;
+
+using ObneRia.Core.Models;
+
+namespace ObneRia.Core.Repositories
+{
+	/// <summary>
+	/// Adds nothing to the base repository; the Event table is created on construction.
+	/// </summary>
+	public class EventRepository : BaseRepository<Event>, IEventRepository
+	{
+		public EventRepository()
+		{
+		}
+
+	}
+}

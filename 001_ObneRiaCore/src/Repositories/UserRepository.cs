@@ -1,0 +1,17 @@
+using PCLStorage;
+using SQLite;
+using SQLiteNetExtensionsAsync.Extensions;
+using ObneRia.Core.Models;
+
+namespace ObneRia.Core.Repositories
+{
+	/// <summary>
+	/// Adds nothing to the base repository; the User table is created on construction.
+	/// </summary>
+	public class UserRepository :  BaseRepository<User>, IUserRepository
+	{
+		public UserRepository()
+		{
+		}
+	}
+}
