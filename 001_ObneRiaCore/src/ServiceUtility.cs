@@ -47,7 +47,7 @@ namespace ObneRia.Core
 		public static string hostBaseUrl
 		{
 			get{
-				var url = "https://appmaker.eventtix.example";
+				var url = System.Environment.GetEnvironmentVariable("OBNERIA_HOST_BASE_URL") ?? "https://appmaker.eventtix.example";
 				return url;
 			}
 		}
@@ -254,6 +254,12 @@ namespace ObneRia.Core
 				e.Log().Display();
 			}
 		}
+
+        /// <summary>
+        /// The short forms the view models use: the call alone, or with showLoading.
+        /// </summary>
+        public static Task<T> ExecuteAsync<T>(Func<Task<T>> execute, bool showLoading = false) => ExecuteAsync<T>(showLoading, func: execute);
+        public static Task<T> ExecuteAsync<T>(bool showLoading, Func<Task<T>> exec) => ExecuteAsync<T>(showLoading, func: exec);
 
         /// <summary>
         /// Runs func with optional loading overlay and success alert; each known service exception

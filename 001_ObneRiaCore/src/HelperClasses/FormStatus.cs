@@ -7,6 +7,15 @@ namespace ObneRia.Core.HelperClasses
     {
         NotSet,
         Valid,
-        Invalid
+        Invalid,
+        // The names the Droid views switch on, joined to the values the view models set.
+        NONE = NotSet,
+        Normal = NotSet,
+        InProgress = NotSet,
+        VALID = Valid,
+        Success = Valid,
+        INVALID = Invalid,
+        Error = Invalid,
+        TYPING
     }
 }

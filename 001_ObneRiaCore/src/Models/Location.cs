@@ -1,7 +1,6 @@
 using System;
 using Newtonsoft.Json;
 using SQLite;
-using ObneRia.Core.Interfaces;
 
 namespace ObneRia.Core.Models
 {

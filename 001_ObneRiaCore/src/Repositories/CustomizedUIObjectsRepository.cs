@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ObneRia.Core.Models;
 using System.Threading.Tasks;
 
@@ -57,6 +58,8 @@ namespace ObneRia.Core.Repositories
 			}
 			if (foundUIObjects.Count == 0)
 			{
+				// A new page gets the next free Id; with Id 0 every new page would replace the same row.
+				uIObject.Id = (await GetAll()).Select(o => o.Id).DefaultIfEmpty(0).Max() + 1;
 				await Save(uIObject);
 			}
 			else

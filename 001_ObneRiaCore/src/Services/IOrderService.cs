@@ -11,7 +11,10 @@ namespace ObneRia.Core.Services
 	{
 		OngoingOrder,
 		PastOrder,
-		All
+		All,
+		// The names the Droid profile view uses.
+		Past = PastOrder,
+		Upcoming = OngoingOrder
 	}
 
     public interface IOrderService

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using ObneRia.Core.Models;
 
@@ -24,5 +25,9 @@ namespace ObneRia.Core.Services
         /// amounts.
         /// </summary>
         Task OrderSuccessful(int orderId, double orderTotal);
+        Task<List<ConnectedAccount>> GetConnectedAccounts();
+        Task<User> ContinueWithFacebook(FacebookLoginPayload loginPayload);
+        Task<User> LinkAccountWithFacebook(FacebookLoginPayload loginPayload);
+        Task<User> UnLinkAccountWithFacebook();
     }
 }

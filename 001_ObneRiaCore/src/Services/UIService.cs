@@ -11,9 +11,7 @@ using Newtonsoft.Json.Linq;
 using Plugin.Geolocator.Abstractions;
 using Quobject.SocketIoClientDotNet.Client;
 using ObneRia.Core.HelperClasses;
-using ObneRia.Core.Messages;
 using ObneRia.Core.Models;
-using ObneRia.Core.Models.APIOutdated;
 using ObneRia.Core.Repositories;
 
 namespace ObneRia.Core.Services

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Location;
@@ -196,6 +197,32 @@ namespace ObneRia.Core.Services
                 orderId = orderId,
                 orderTotal = orderTotal
             });
+        }
+
+        public async Task<List<ConnectedAccount>> GetConnectedAccounts()
+        {
+            return await PostAsync<List<ConnectedAccount>>(nameof(GetConnectedAccounts));
+        }
+
+        // Signs in with Facebook, creating the account on first use, and keeps the user as Login does.
+        public async Task<User> ContinueWithFacebook(FacebookLoginPayload loginPayload)
+        {
+            var user = await PostAsync<User>(nameof(ContinueWithFacebook), loginPayload);
+            UserUtility.CurrentUserId = user.Id;
+            UserUtility.IsEmailVerified = user.EmailVerified;
+            UserUtility.IsMember = user.Membership != null;
+            await userRepository.Save(user);
+            return user;
+        }
+
+        public async Task<User> LinkAccountWithFacebook(FacebookLoginPayload loginPayload)
+        {
+            return await PostAsync<User>(nameof(LinkAccountWithFacebook), loginPayload);
+        }
+
+        public async Task<User> UnLinkAccountWithFacebook()
+        {
+            return await PostAsync<User>(nameof(UnLinkAccountWithFacebook));
         }
     }
     public class TNCredential

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using MvvmCross.Plugins.Messenger;
-using ObneRia.Core.Messages;
 using ObneRia.Core.Models;
 using ObneRia.Core.Services;
 using MvvmCross.Plugins.PhoneCall;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using MvvmCross.Plugins.Messenger;
 using MvvmCross.Core.ViewModels;
-using ObneRia.Core.Messages;
 using ObneRia.Core.Models;
 using ObneRia.Core.Services;
 using MvvmCross.Plugins.PhoneCall;

@@ -1,4 +1,4 @@
-using System;using System.Collections.Generic;using MvvmCross.Core.ViewModels;using ObneRia.Core.HelperClasses;using ObneRia.Core.Models;using ObneRia.Core.Resources;using ObneRia.Core.Services;using System.Threading.Tasks;
+using System;using System.Collections.Generic;using MvvmCross.Core.ViewModels;using ObneRia.Core.HelperClasses;using ObneRia.Core.Models;using ObneRia.Core.Services;using System.Threading.Tasks;
 
 namespace ObneRia.Core.ViewModels
 {

@@ -7,7 +7,6 @@ using ObneRia.Core.Services;
 using MvvmCross.Plugins.Messenger;
 using Plugin.ExternalMaps;
 using Plugin.ExternalMaps.Abstractions;
-using ObneRia.Core.Resources;
 using System.Linq;
 using Acr.UserDialogs;
 using ObneRia.Core.HelperClasses;

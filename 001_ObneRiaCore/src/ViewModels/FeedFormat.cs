@@ -11,6 +11,13 @@ namespace ObneRia.Core.ViewModels
         Footer,
         Tab_SingleEvent,
         Footer_SingleEvent,
-        SingleEvent
+        SingleEvent,
+        // The formats the Droid main feed reads from its UI settings.
+        Single = SingleEvent,
+        Multi,
+        Segmented,
+        SegmentedFilter,
+        FullScreenSegmented,
+        CategoryFeed
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MvvmCross.Core.ViewModels;
 using ObneRia.Core.Models;
-using ObneRia.Core.Services.Analytics;
 
 namespace ObneRia.Core.ViewModels
 {

@@ -2,11 +2,8 @@ using MvvmCross.Core.ViewModels;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using ObneRia.Core.Helpers;
 using ObneRia.Core.Models;
 using ObneRia.Core.Services;
-using ObneRia.Core.Services.Analytics;
-using static ObneRia.Core.HelperClasses.GenericEnums;
 
 namespace ObneRia.Core.ViewModels
 {

@@ -7,15 +7,11 @@ namespace ObneRia.Core.ViewModels
         Performers,
         Venues,
         Event,
-        EventWithHeader
-    }
-
-
-    /// <summary>
-    /// Type lets a list choose how to render each suggestion row.
-    /// </summary>
-    public interface ISuggestionViewModel
-    {
-        SuggestionViewModelType Type { get; }
+        EventWithHeader,
+        // The names the Droid suggestion adapters and view holders use.
+        EventGrid,
+        Performer = Performers,
+        Artist = Performers,
+        Venue = Venues
     }
 }

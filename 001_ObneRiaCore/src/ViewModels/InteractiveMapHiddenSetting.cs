@@ -7,6 +7,11 @@ namespace ObneRia.Core.ViewModels
     {
 		NoHidden,
 		DefaultHidden,
-		DefaultShown
+		DefaultShown,
+		// The names the Droid event detail view uses: the map always shown, shown collapsed, or
+		// shown with its hide button.
+		ShowMap = NoHidden,
+		HiddingMap = DefaultHidden,
+		Hidden = DefaultShown
     }
 }

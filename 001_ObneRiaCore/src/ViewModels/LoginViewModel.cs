@@ -4,22 +4,9 @@ using ObneRia.Core.HelperClasses;
 using ObneRia.Core.Models;
 using ObneRia.Core.Services;
 using System.Threading.Tasks;
-using ObneRia.Core.Services.Analytics;
 
 namespace ObneRia.Core.ViewModels
 {
-    /// <summary>
-    /// Result a login screen hands back on close, telling the caller whether a user is now signed
-    /// in or which screen to switch to instead.
-    /// </summary>
-    public enum RegisterAndLoginCloseType
-    {
-        CreatedOrLoggedInUser,
-        SwitchToRegister,
-        SwitchToForgotPassword,
-        Close
-    }
-
     /// <summary>
     /// Login screen; the bool parameter says whether a caller is waiting for the close result, and
     /// the close result is a RegisterAndLoginCloseType.

@@ -2,15 +2,12 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Plugins.Messenger;
-using ObneRia.Core.Helper;
-using ObneRia.Core.Localization;
 using ObneRia.Core.Models;
 using ObneRia.Core.Services;
 using System.Collections.Generic;
 using ObneRia.Core.HelperClasses;
 using MvvmCross.Plugins.Location;
 using System;
-using ObneRia.Core.Controls;
 
 namespace ObneRia.Core.ViewModels
 {
@@ -192,14 +189,14 @@ namespace ObneRia.Core.ViewModels
                         Console.WriteLine("Should wait to load feed in OnLocationChanged / OnPermissionChanged");
 						break;
 
-					case MvxLocationPermission.NotAuthorized:
+					case MvxLocationPermission.Denied:
                         LocationText = "";
                         await LoadFeedSegments();
 						await LoadFeedTypes();
 						IsInitializing = false;
 						break;
 
-					case MvxLocationPermission.Authorized:
+					case MvxLocationPermission.Granted:
 						// LocationText is not set inside GetUserLocation, so it stays unchanged
 						// until segments are about to load. It is then set from whatever location
 						// was found, or cleared.
@@ -356,7 +353,7 @@ namespace ObneRia.Core.ViewModels
 			switch (actionString)
 			{
 				case "Use Current Location":
-					if (MobileLocationInfo.CurrentLocationPermission == MvxLocationPermission.NotAuthorized)
+					if (MobileLocationInfo.CurrentLocationPermission == MvxLocationPermission.Denied)
 					{
 						await DialogsUtility.AlertAsync("Please Allow the app to use your current location", "");
 					}
@@ -522,7 +519,7 @@ namespace ObneRia.Core.ViewModels
 
 		private void OnLocationPermissionChangedMessage(LocationPermissionChangedMessage locationPermissionChangedMessage)
 		{
-			if (locationPermissionChangedMessage.LocationPermission == MvxLocationPermission.NotAuthorized || locationPermissionChangedMessage.LocationPermission == MvxLocationPermission.Unknown)
+			if (locationPermissionChangedMessage.LocationPermission == MvxLocationPermission.Denied || locationPermissionChangedMessage.LocationPermission == MvxLocationPermission.Unknown)
 			{
 				// On denial or unknown permission, the feed is reloaded without waiting for a
 				// location. Segments load first because feed types depend on the selected segment.

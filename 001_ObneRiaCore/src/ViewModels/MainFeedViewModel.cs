@@ -244,7 +244,7 @@ namespace ObneRia.Core.ViewModels
 		private async Task ShowLocationSelection()
 		{
 			var actions = new string[] { "Use Current Location", "Pick A Location" };
-			var selection = await DialogsUtility.ShowActionSheetAsync(title: null, actions: actions);
+			var selection = await DialogsUtility.ShowActionSheetAsync(title: null, options: actions);
 
 			if (selection == null)
 				return;

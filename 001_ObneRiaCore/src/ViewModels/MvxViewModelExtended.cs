@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.Core.Navigation;
 using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform;
 using Newtonsoft.Json;
 using ObneRia.Core.HelperClasses;
 using ObneRia.Core.Services;
@@ -26,6 +27,19 @@ namespace ObneRia.Core.ViewModels
 
         public IMvxAsyncCommand OnCustomizableUIObjectsCreatedCommand { get; }
         public bool IsUpdatingUI { get; set; }
+
+        /// <summary>
+        /// Takes the navigation and UI services from the container and wires the customizable-UI
+        /// commands.
+        /// </summary>
+        protected MvxViewModelExtended()
+        {
+            navigationService = Mvx.Resolve<IMvxNavigationService>();
+            UIService = Mvx.Resolve<IUIService>();
+            CreateCustomizableUIPropertiesCommand = new MvxAsyncCommand<CustomizedUIObjects>(this.CreateCustomizableUIProperties);
+            OnCustomizableUIObjectsCreatedCommand = new MvxAsyncCommand(this.OnCustomizableUIObjectsCreated);
+            this.CommonConstructor();
+        }
 
         CustomizedUIObjects customizedUIObjects;
         public CustomizedUIObjects CustomizedUIObjects { get => customizedUIObjects; set => SetProperty(ref customizedUIObjects, value); }
@@ -111,7 +125,7 @@ namespace ObneRia.Core.ViewModels
     /// Base for screens with a class parameter. The parameter is kept in Parameter and
     /// round-tripped as JSON through the bundle under the key "parameter".
     /// </summary>
-    public abstract class MvxViewModelExtended<TParameter> : MvxViewModel<TParameter>, IMvxViewModelExtended where TParameter : class
+    public abstract class MvxViewModelExtended<TParameter> : MvxViewModel<TParameter>, IMvxViewModelExtended
     {
         #region Protected properties
         public IMvxNavigationService navigationService { get; }
@@ -125,6 +139,19 @@ namespace ObneRia.Core.ViewModels
 
         public IMvxAsyncCommand OnCustomizableUIObjectsCreatedCommand { get; }
         public bool IsUpdatingUI { get; set; }
+
+        /// <summary>
+        /// Takes the navigation and UI services from the container and wires the customizable-UI
+        /// commands.
+        /// </summary>
+        protected MvxViewModelExtended()
+        {
+            navigationService = Mvx.Resolve<IMvxNavigationService>();
+            UIService = Mvx.Resolve<IUIService>();
+            CreateCustomizableUIPropertiesCommand = new MvxAsyncCommand<CustomizedUIObjects>(this.CreateCustomizableUIProperties);
+            OnCustomizableUIObjectsCreatedCommand = new MvxAsyncCommand(this.OnCustomizableUIObjectsCreated);
+            this.CommonConstructor();
+        }
 
         CustomizedUIObjects customizedUIObjects;
         public CustomizedUIObjects CustomizedUIObjects { get => customizedUIObjects; set => SetProperty(ref customizedUIObjects, value); }
@@ -232,7 +259,7 @@ namespace ObneRia.Core.ViewModels
     /// Same save and restore as the single-parameter base. TResult affects only the navigation
     /// result type.
     /// </summary>
-    public abstract class MvxViewModelExtended<TParameter, TResult> : MvxViewModel<TParameter, TResult>, IMvxViewModelExtended where TParameter : class where TResult : class
+    public abstract class MvxViewModelExtended<TParameter, TResult> : MvxViewModel<TParameter, TResult>, IMvxViewModelExtended
     {
         #region Protected properties
         public IMvxNavigationService navigationService { get; }
@@ -248,6 +275,19 @@ namespace ObneRia.Core.ViewModels
 
         public IMvxAsyncCommand OnCustomizableUIObjectsCreatedCommand { get; }
         public bool IsUpdatingUI { get; set; }
+
+        /// <summary>
+        /// Takes the navigation and UI services from the container and wires the customizable-UI
+        /// commands.
+        /// </summary>
+        protected MvxViewModelExtended()
+        {
+            navigationService = Mvx.Resolve<IMvxNavigationService>();
+            UIService = Mvx.Resolve<IUIService>();
+            CreateCustomizableUIPropertiesCommand = new MvxAsyncCommand<CustomizedUIObjects>(this.CreateCustomizableUIProperties);
+            OnCustomizableUIObjectsCreatedCommand = new MvxAsyncCommand(this.OnCustomizableUIObjectsCreated);
+            this.CommonConstructor();
+        }
 
         CustomizedUIObjects customizedUIObjects;
         public CustomizedUIObjects CustomizedUIObjects { get => customizedUIObjects; set => SetProperty(ref customizedUIObjects, value); }

@@ -14,7 +14,7 @@ namespace ObneRia.Core.ViewModels
     {
         private readonly IEventImageService eventImageService;
 
-        public SuggestionViewModelType Type { get { return SuggestionViewModelType.Performers; } }
+        public SuggestionViewModelType Type { get; set; } = SuggestionViewModelType.Performers;
         public MvxObservableCollection<PerformerSuggestionViewModel> Performers { get; } // Item converted to MvxObservableCollection from List<PerformerSuggestionViewModel> 
         public PerformersSuggestionViewModel(IEventImageService eventImageService)
         {

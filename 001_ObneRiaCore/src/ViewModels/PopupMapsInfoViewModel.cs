@@ -8,7 +8,6 @@ using Plugin.Geolocator;
 using ObneRia.Core.Models;
 using ObneRia.Core.HelperClasses;
 using MvvmCross.Platform;
-using MvvmCross.Plugins.Network.Rest;
 using System.Net.Http;
 using MvvmCross.Core.ViewModels;
 using ObneRia.Core.Services;

@@ -206,9 +206,9 @@ namespace ObneRia.Core.ViewModels
 						}
 					}
 
-					// Any result other than LoginSuccess, such as a cancel, leaves the user on the
+					// Any result other than CreatedOrLoggedInUser, such as a cancel, leaves the user on the
 					// detail screen without checking out.
-					if (login == RegisterAndLoginCloseType.LoginSuccess)
+					if (login == RegisterAndLoginCloseType.CreatedOrLoggedInUser)
 					{
 						await this.navigationService.Navigate<CheckoutViewModelInput>(typeof(CheckoutWebViewModel), input);
 					}

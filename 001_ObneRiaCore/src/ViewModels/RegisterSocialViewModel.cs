@@ -125,7 +125,7 @@ namespace ObneRia.Core.ViewModels
 
             // The close result goes back first in every case. The email screen is pushed here only
             // when no caller is waiting to act on that result.
-            await navigationService.Close(this, RegisterAndLoginCloseType.SwitchToSignUpWithEmail);
+            await navigationService.Close(this, RegisterAndLoginCloseType.SwitchToRegister);
 
             if (!IsExpectingReturn)
                 await navigationService.Navigate<bool>(typeof(RegisterViewModel), false);

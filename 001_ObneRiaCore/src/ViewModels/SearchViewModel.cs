@@ -155,7 +155,7 @@ namespace ObneRia.Core.ViewModels
 
             // Any suggestion that is not a PerformerSuggest is treated as a venue, here and in
             // StartEventSearch.
-            this.ItemType = this.suggestion is PerformerSuggest ? FeedItemType.performer : FeedItemType.venue;
+            this.ItemType = this.suggestion is PerformerSuggest ? FeedItemType.Performer : FeedItemType.Venue;
             base.Prepare(parameter);
         }
 

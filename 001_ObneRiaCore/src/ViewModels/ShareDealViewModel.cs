@@ -16,6 +16,7 @@ namespace ObneRia.Core.ViewModels
 	/// </summary>
 	public enum FBShareStatus {
 		Success,
-		Failed
+		Failed,
+		Error = Failed
 	}
 }

@@ -3,7 +3,6 @@ using MvvmCross.Platform;
 using System.Collections.Generic;
 using ObneRia.Core.Models;
 using ObneRia.Core.Services;
-using ObneRia.Core.Exceptions;
 
 namespace ObneRia.Core.ViewModels
 {

@@ -14,7 +14,7 @@ namespace ObneRia.Core.ViewModels
     {
         private readonly IEventImageService eventImageService;
 
-        public SuggestionViewModelType Type { get { return SuggestionViewModelType.Venues; } }
+        public SuggestionViewModelType Type { get; set; } = SuggestionViewModelType.Venues;
         public MvxObservableCollection<VenueSuggestionViewModel> Venues { get; } // Item converted to MvxObservableCollection from List<VenueSuggestionViewModel> 
         public VenuesSuggestionViewModel(IEventImageService eventImageService)
         {
