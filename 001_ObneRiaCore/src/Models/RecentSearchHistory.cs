@@ -8,7 +8,7 @@ namespace ObneRia.Core.Models
     public class RecentSearchHistory
     {
         [PrimaryKey, AutoIncrement]
-        public int Id { get; set; }
+        public int? Id { get; set; }
         public string RecentSearchText{ get; set; }
     }
 }
