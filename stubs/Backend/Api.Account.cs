@@ -1,7 +1,10 @@
 // Stands in for the app backend's account routes: users (register, login, logout, profile, password,
-// e-mail verification), the signed-in user's addresses, credit cards and orders, checkout carts and the
-// membership purchase.
+// e-mail verification, Facebook sign-in and linking), the signed-in user's addresses, credit cards and
+// orders, checkout carts and the membership purchase. The Facebook access token is not checked with
+// anyone: it is taken as the Facebook identity itself, so the same token always means the same account.
 using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 
@@ -138,6 +141,64 @@ sealed partial class Api
         }
         u.Orders.Add(order);
         return Ok(new JsonObject());
+    });
+
+    /// <summary>The identity a Facebook token stands for; the name and e-mail are made from the token.</summary>
+    static JsonObject FacebookIdentity(string token)
+    {
+        var key = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(token)))[..8].ToLowerInvariant();
+        return new JsonObject { ["identityProvider"] = "facebook", ["identityName"] = "Facebook user " + key, ["identityEmail"] = $"facebook-{key}@example.com", ["identityPicture"] = "" };
+    }
+
+    IResult GetConnectedAccounts(Call c) => WithUser(c, u =>
+        Ok(u.FacebookToken == null ? new JsonArray() : new JsonArray(FacebookIdentity(u.FacebookToken))));
+
+    /// <summary>
+    /// Signs in the account linked to the token; the first time, creates an account with the token's e-mail
+    /// and links it, or answers 409 when an account not linked to the token already has that e-mail.
+    /// </summary>
+    IResult ContinueWithFacebook(Call c)
+    {
+        var token = S(c.Body, "accessToken");
+        if (string.IsNullOrEmpty(token))
+        {
+            return Fail(400, "INVALID_TOKEN", "A Facebook access token is required");
+        }
+        var user = store.Users.FirstOrDefault(u => u.FacebookToken == token);
+        if (user == null)
+        {
+            var email = (string)FacebookIdentity(token)["identityEmail"];
+            if (store.FindUser(email) != null)
+            {
+                return Fail(409, "ALREADY_EXISTS", "An account with this Facebook e-mail address already exists");
+            }
+            user = new UserRecord { Id = store.NextId(), Email = email, FacebookToken = token };
+            store.Users.Add(user);
+        }
+        c.Session.UserId = user.Id;
+        return Ok(UserJson(user));
+    }
+
+    /// <summary>Links the token to the signed-in user; 409 when another account has it.</summary>
+    IResult LinkAccountWithFacebook(Call c) => WithUser(c, u =>
+    {
+        var token = S(c.Body, "accessToken");
+        if (string.IsNullOrEmpty(token))
+        {
+            return Fail(400, "INVALID_TOKEN", "A Facebook access token is required");
+        }
+        if (store.Users.Any(other => other != u && other.FacebookToken == token))
+        {
+            return Fail(409, "ALREADY_LINKED", "This Facebook account is linked to another account");
+        }
+        u.FacebookToken = token;
+        return Ok(UserJson(u));
+    });
+
+    IResult UnLinkAccountWithFacebook(Call c) => WithUser(c, u =>
+    {
+        u.FacebookToken = null;
+        return Ok(UserJson(u));
     });
 
     IResult GetUserAddresses(Call c) => WithUser(c, u => Ok(new JsonArray(u.Addresses.Select(a => (JsonNode)a.DeepClone()).ToArray())));

@@ -22,6 +22,8 @@ sealed partial class Api
             ["Register"] = Register, ["Login"] = Login, ["Logout"] = Logout, ["GetCurrentUser"] = GetCurrentUser,
             ["UpdateCurrentUser"] = UpdateCurrentUser, ["ChangeUserPassword"] = ChangeUserPassword,
             ["ForgotPassword"] = ForgotPassword, ["VerifyUserEmail"] = VerifyUserEmail, ["OrderSuccessful"] = OrderSuccessful,
+            ["GetConnectedAccounts"] = GetConnectedAccounts, ["ContinueWithFacebook"] = ContinueWithFacebook,
+            ["LinkAccountWithFacebook"] = LinkAccountWithFacebook, ["UnLinkAccountWithFacebook"] = UnLinkAccountWithFacebook,
             ["GetUserAddresses"] = GetUserAddresses, ["CreateUserAddress"] = CreateUserAddress, ["UpdateUserAddress"] = UpdateUserAddress,
             ["GetUserCreditCards"] = GetUserCreditCards, ["CreateUserCreditCard"] = CreateUserCreditCard, ["UpdateUserCreditCard"] = UpdateUserCreditCard,
             ["GetUserOrders"] = c => UserOrders(c, null), ["GetUserPastOrders"] = c => UserOrders(c, false),

@@ -1,6 +1,24 @@
 // Stands in for the web pages the app shows in its web views: the event's ticket page (/maps), the
 // checkout page (/checkout, whose form places the order) and the e-mail verification link (/verify-email).
 // Each page tells the app what it shows through the app's "android" script interface (postMessage).
+// There is no browser here, so these are also the messages to paste after `js ` in the device stand-in.
+// For event 101 (/maps?eventId=101) and its ticket group 5001 they are, one message a line:
+// /maps (the page sends initialize, noTickets or noEvent; the map and its filters are not rebuilt, so
+// ticketsReloaded, filtersReloaded and noMap are only pasted):
+//   {"cmd":"initialize","tickets":[{"tgID":5002,"tgUserSec":"Balcony 204","section":{"name":"Balcony 204"},"tgUserRow":"C","tgQty":2,"quantityText":"2 tickets","tgPrice":49.5,"tgPriceSlash":60,"tgNotes":"","tgDlvOpt":{"eTickets":false,"instantDownload":false,"localPickup":false,"mobileEntry":true},"splits":[2]},{"tgID":5001,"tgUserSec":"Floor A","section":{"name":"Floor A"},"tgUserRow":"12","tgQty":4,"quantityText":"4 tickets","tgPrice":85,"tgPriceSlash":0,"tgNotes":"Standing room","tgDlvOpt":{"eTickets":true,"instantDownload":false,"localPickup":false,"mobileEntry":false},"splits":[1,2,4]}],"currentFilterOption":{"deliveryTypeFilters":["Mobile Entry","eTicket"],"minPrice":49,"maxPrice":85,"quantityFilter":{"value":0,"displayValue":"Any"},"sortType":{"name":"Price Low to High"}},"deliveryTypeFilterOptions":{"eTickets":{"isAvailable":true,"value":"eTicket"},"instantDownload":{"isAvailable":false,"value":"Instant Download"},"localPickup":{"isAvailable":false,"value":"Local Pickup"},"mobileEntry":{"isAvailable":true,"value":"Mobile Entry"}},"quantityFilterOptions":[{"value":0,"displayValue":"Any"},{"value":1,"displayValue":"1"},{"value":2,"displayValue":"2"},{"value":3,"displayValue":"3"},{"value":4,"displayValue":"4+"}],"sortOptions":[{"name":"Price Low to High"},{"name":"Price High to Low"}]}
+//   {"cmd":"ticketsReloaded","tickets":[{"tgID":5001,"tgUserSec":"Floor A","section":{"name":"Floor A"},"tgUserRow":"12","tgQty":4,"quantityText":"4 tickets","tgPrice":85,"tgPriceSlash":0,"tgNotes":"Standing room","tgDlvOpt":{"eTickets":true,"instantDownload":false,"localPickup":false,"mobileEntry":false},"splits":[1,2,4]}]}
+//   {"cmd":"filtersReloaded","currentFilterOption":{"deliveryTypeFilters":["eTicket"],"minPrice":49,"maxPrice":85,"quantityFilter":{"value":2,"displayValue":"2"},"sortType":{"name":"Price Low to High"}},"quantityFilterOptions":[{"value":0,"displayValue":"Any"},{"value":1,"displayValue":"1"},{"value":2,"displayValue":"2"},{"value":3,"displayValue":"3"},{"value":4,"displayValue":"4+"}]}
+//   {"cmd":"noTickets"}
+//   {"cmd":"noEvent"}
+//   {"cmd":"noMap"}
+// /checkout?ticketGroupId=5001&quantity=2 (the page sends initialize "ready" or debug, and its form's answer
+// sends finish with the order it placed; the sign-in steps are not rebuilt, so those are only pasted):
+//   {"cmd":"initialize","status":"ready"}   (the app also knows "requireLogIn" and "readySkipLoggedIn")
+//   {"cmd":"loggingin"}
+//   {"cmd":"loginStatus","status":"success"}   (or "recaptcha", "fail")
+//   {"cmd":"iframe_message","data":"{\"url\":\"/checkout\",\"samlResponse\":\"\"}","urlFrom":"/checkout"}
+//   {"cmd":"debug","info":"ticket group not on sale"}
+//   {"cmd":"finish","orderNumber":1001,"orderTotal":"170.00"}   (orderNumber: an order the checkout form placed)
 using System.Globalization;
 using System.Net;
 using System.Text.Json.Nodes;
@@ -28,7 +46,7 @@ sealed partial class Api
                     return Page("Event not found", "<p>No event has this id.</p>", new JsonObject { ["cmd"] = "noEvent" });
                 }
                 var venue = catalog.Venue(e.VenueId);
-                var groups = e.Date < DateTime.Now ? new List<TicketGroup>() : catalog.TicketGroups.Where(t => t.EventId == e.Id).ToList();
+                var groups = e.Date < DateTime.Now ? new List<TicketGroup>() : catalog.TicketGroups.Where(t => t.EventId == e.Id).OrderBy(t => t.TgPrice).ToList();
                 var heading = $"<p>{e.Date:f} at {WebUtility.HtmlEncode(venue.Name)}, {WebUtility.HtmlEncode(catalog.City(venue.CityId).Name)}</p>";
                 if (groups.Count == 0)
                 {
@@ -39,21 +57,33 @@ sealed partial class Api
                 var tickets = new JsonArray(groups.Select(t => (JsonNode)new JsonObject
                 {
                     ["tgID"] = t.TgID, ["tgUserSec"] = t.TgUserSec, ["section"] = new JsonObject { ["name"] = t.TgUserSec }, ["tgUserRow"] = t.TgUserRow,
-                    ["tgQty"] = t.TgQty, ["tgPrice"] = t.TgPrice, ["tgPriceSlash"] = t.TgPriceSlash, ["tgNotes"] = t.TgNotes,
+                    ["tgQty"] = t.TgQty, ["quantityText"] = t.TgQty > 1 ? t.TgQty + " tickets" : t.TgQty + " ticket", ["tgPrice"] = t.TgPrice,
+                    ["tgPriceSlash"] = t.TgPriceSlash, ["tgNotes"] = t.TgNotes,
+                    ["tgDlvOpt"] = new JsonObject
+                    {
+                        ["eTickets"] = t.Delivery == "eTicket", ["instantDownload"] = t.Delivery == "Instant Download",
+                        ["localPickup"] = t.Delivery == "Local Pickup", ["mobileEntry"] = t.Delivery == "Mobile Entry",
+                    },
                     ["splits"] = new JsonArray(t.Splits.Select(s => (JsonNode)s).ToArray()),
                 }).ToArray());
-                var quantities = groups.SelectMany(t => t.Splits).Distinct().OrderBy(q => q).ToList();
                 JsonObject Delivery(string kind) => new() { ["isAvailable"] = groups.Any(t => t.Delivery == kind), ["value"] = kind };
+                // The quantity choices are the app's own (Any, 1, 2, 3, 4+): the app takes the last one as "no fixed quantity".
+                JsonObject Quantity(int value, string text) => new() { ["value"] = value, ["displayValue"] = text };
                 var message = new JsonObject
                 {
                     ["cmd"] = "initialize", ["tickets"] = tickets,
-                    ["currentFilterOption"] = new JsonObject { ["minPrice"] = (int)groups.Min(t => t.TgPrice), ["maxPrice"] = (int)Math.Ceiling(groups.Max(t => t.TgPrice)), ["deliveryTypeFilters"] = new JsonArray() },
+                    ["currentFilterOption"] = new JsonObject
+                    {
+                        ["deliveryTypeFilters"] = new JsonArray(groups.Select(t => t.Delivery).Distinct().Select(d => (JsonNode)d).ToArray()),
+                        ["minPrice"] = (int)groups.Min(t => t.TgPrice), ["maxPrice"] = (int)Math.Ceiling(groups.Max(t => t.TgPrice)),
+                        ["quantityFilter"] = Quantity(0, "Any"), ["sortType"] = new JsonObject { ["name"] = "Price Low to High" },
+                    },
                     ["deliveryTypeFilterOptions"] = new JsonObject
                     {
                         ["eTickets"] = Delivery("eTicket"), ["instantDownload"] = Delivery("Instant Download"),
                         ["localPickup"] = Delivery("Local Pickup"), ["mobileEntry"] = Delivery("Mobile Entry"),
                     },
-                    ["quantityFilterOptions"] = new JsonArray(quantities.Select(q => (JsonNode)new JsonObject { ["value"] = q, ["displayValue"] = q.ToString() }).ToArray()),
+                    ["quantityFilterOptions"] = new JsonArray(Quantity(0, "Any"), Quantity(1, "1"), Quantity(2, "2"), Quantity(3, "3"), Quantity(4, "4+")),
                     ["sortOptions"] = new JsonArray(new JsonObject { ["name"] = "Price Low to High" }, new JsonObject { ["name"] = "Price High to Low" }),
                 };
                 return Page(e.Name, heading + $"<ul>{rows}</ul>", message);

@@ -1,5 +1,6 @@
-// Stands in for the app backend's database: sessions, users, addresses, credit cards, placed orders,
-// orders placed on the checkout page but not yet reported, and checkout carts, kept in memory.
+// Stands in for the app backend's database: sessions, users (with their linked Facebook token), addresses,
+// credit cards, placed orders, orders placed on the checkout page but not yet reported, and checkout carts,
+// kept in memory.
 using System.Security.Cryptography;
 using System.Text.Json.Nodes;
 
@@ -14,7 +15,7 @@ sealed class Session
 sealed class UserRecord
 {
     public int Id;
-    public string Email, Password, FirstName, LastName, VerifyToken;
+    public string Email, Password, FirstName, LastName, VerifyToken, FacebookToken;
     public bool EmailVerified;
     public DateTime? MemberSince;
     public readonly List<JsonObject> Addresses = new();

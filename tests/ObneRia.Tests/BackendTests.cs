@@ -85,6 +85,26 @@ namespace ObneRia.Tests
         }
 
         [Fact]
+        public async Task FacebookTokenSignsInItsLinkedAccountUntilUnlinked()
+        {
+            var users = Mvx.Resolve<IUserService>();
+            var facebook = new FacebookLoginPayload { AccessToken = Guid.NewGuid().ToString("N") };
+
+            var created = await users.ContinueWithFacebook(facebook);
+            await users.Logout();
+            var again = await users.ContinueWithFacebook(facebook);
+            var linked = await users.GetConnectedAccounts();
+            await users.UnLinkAccountWithFacebook();
+
+            Assert.Equal(created.Id, again.Id);
+            Assert.Equal("facebook", linked.Single().IdentityProvider);
+            Assert.Equal(created.EmailAddress, linked.Single().IdentityEmail);
+            Assert.Empty(await users.GetConnectedAccounts());
+            // Unlinked, the token no longer reaches the account, whose e-mail is taken.
+            await Assert.ThrowsAsync<AlreadyCreatedServiceException>(() => users.ContinueWithFacebook(facebook));
+        }
+
+        [Fact]
         public async Task ExpiredTokenIsRenewedByTheRetry()
         {
             fixture.Credentials.AuthToken = "expired-token";
