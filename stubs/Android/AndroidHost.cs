@@ -175,12 +175,15 @@ namespace AndroidStandIn
         {
             Invoke(() =>
             {
-                foreach (var activity in stack.ToList())
-                    activity.State = ActivityState.Destroyed;
-                stack.Clear();
-                dialogs.Clear();
-                toasts.Clear();
-                sentIntents.Clear();
+                lock (stack)
+                {
+                    foreach (var activity in stack)
+                        activity.State = ActivityState.Destroyed;
+                    stack.Clear();
+                    dialogs.Clear();
+                    toasts.Clear();
+                    sentIntents.Clear();
+                }
                 receivers.Clear();
                 services.Clear();
                 lock (errors)
@@ -204,13 +207,23 @@ namespace AndroidStandIn
 
         // ---- activities ----
 
-        public static IReadOnlyList<Activity> Activities => Invoke(() => stack.ToList());
+        // The lists below are changed on the main thread only and may be read from any thread.
+        public static IReadOnlyList<Activity> Activities
+        {
+            get { lock (stack) return stack.ToList(); }
+        }
 
-        public static Activity CurrentActivity => Invoke(() => Top);
+        public static Activity CurrentActivity
+        {
+            get { lock (stack) return Top; }
+        }
 
         static Activity Top => stack.LastOrDefault(a => a.State < ActivityState.Finishing);
 
-        public static IReadOnlyList<Intent> SentIntents => Invoke(() => sentIntents.ToList());
+        public static IReadOnlyList<Intent> SentIntents
+        {
+            get { lock (stack) return sentIntents.ToList(); }
+        }
 
         internal static void StartActivity(Context from, Intent intent, int requestCode)
         {
@@ -220,7 +233,8 @@ namespace AndroidStandIn
                 if (intent.Component == null)
                 {
                     // Another app on the device handles it (browser, SMS, share sheet); none answers a result.
-                    sentIntents.Add(intent);
+                    lock (stack)
+                        sentIntents.Add(intent);
                     if (requestCode >= 0 && caller != null)
                         caller.PerformActivityResult(requestCode, Result.Canceled, null);
                     return;
@@ -238,7 +252,8 @@ namespace AndroidStandIn
                     previous.PerformPause();
                     previous.State = ActivityState.Paused;
                 }
-                stack.Add(activity);
+                lock (stack)
+                    stack.Add(activity);
                 activity.PerformCreate(null);
                 if (activity.State == ActivityState.New)
                     activity.State = ActivityState.Created;
@@ -270,9 +285,11 @@ namespace AndroidStandIn
                 bool wasTop = stack.LastOrDefault(a => a.State < ActivityState.Finishing || a == activity) == activity;
                 if (state == ActivityState.Resumed)
                     activity.PerformPause();
-                stack.Remove(activity);
-                foreach (var dialog in dialogs.Where(d => OwnerOf(d) == activity).ToList())
-                    dialogs.Remove(dialog);
+                lock (stack)
+                {
+                    stack.Remove(activity);
+                    dialogs.RemoveAll(d => OwnerOf(d) == activity);
+                }
                 if (activity.Caller != null && activity.RequestCode >= 0)
                     activity.Caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
                 var next = Top;
@@ -322,15 +339,33 @@ namespace AndroidStandIn
 
         // ---- dialogs, toasts, receivers, services ----
 
-        public static IReadOnlyList<Dialog> Dialogs => Invoke(() => dialogs.ToList());
+        public static IReadOnlyList<Dialog> Dialogs
+        {
+            get { lock (stack) return dialogs.ToList(); }
+        }
 
-        public static IReadOnlyList<string> Toasts => Invoke(() => toasts.ToList());
+        public static IReadOnlyList<string> Toasts
+        {
+            get { lock (stack) return toasts.ToList(); }
+        }
 
-        internal static void ShowDialog(Dialog dialog) => dialogs.Add(dialog);
+        internal static void ShowDialog(Dialog dialog)
+        {
+            lock (stack)
+                dialogs.Add(dialog);
+        }
 
-        internal static void HideDialog(Dialog dialog) => dialogs.Remove(dialog);
+        internal static void HideDialog(Dialog dialog)
+        {
+            lock (stack)
+                dialogs.Remove(dialog);
+        }
 
-        internal static void ShowToast(string text) => toasts.Add(text);
+        internal static void ShowToast(string text)
+        {
+            lock (stack)
+                toasts.Add(text);
+        }
 
         internal static void RegisterReceiver(Context context, BroadcastReceiver receiver, IntentFilter filter) => receivers.Add((receiver, filter, context));
 
@@ -375,8 +410,16 @@ namespace AndroidStandIn
 
         public static string NameOfId(int id) => Values?.Name("id", id);
 
-        // The first view with that id name on the top window.
-        public static View FindView(string idName) => Invoke(() => FindAll(TopWindow?.DecorView, v => v.Id != 0 && v.Id == IdOf(idName)).FirstOrDefault());
+        // The view with that id name on the top window (a shown one first).
+        public static View FindView(string idName)
+        {
+            return Invoke(() =>
+            {
+                var id = IdOf(idName);
+                var views = FindAll(TopWindow?.DecorView, v => id != 0 && v.Id == id).ToList();
+                return views.FirstOrDefault(v => v.IsShown) ?? views.FirstOrDefault();
+            });
+        }
 
         // The first shown view whose text is exactly that text (a button, a label, a list row).
         public static View FindViewByText(string text)
@@ -394,12 +437,52 @@ namespace AndroidStandIn
                         yield return v;
         }
 
-        public static void Click(string idName) => Invoke(() => (FindView(idName) ?? throw new InvalidOperationException("No view " + idName)).PerformClick());
+        // A tap on the view; false when it is hidden or disabled, as a finger would find it then.
+        public static bool Click(string idName) => Tap(FindView(idName) ?? throw new InvalidOperationException("No view " + idName));
 
-        public static void ClickText(string text) => Invoke(() => (FindViewByText(text) ?? throw new InvalidOperationException("Nothing shows " + text)).PerformClick());
+        public static bool ClickText(string text) => Tap(FindViewByText(text) ?? throw new InvalidOperationException("Nothing shows " + text));
+
+        static bool Tap(View view) => Invoke(() => view.IsShown && view.Enabled && (view.PerformClick() || true));
 
         public static void EnterText(string idName, string text)
             => Invoke(() => ((TextView)(FindView(idName) ?? throw new InvalidOperationException("No view " + idName))).Text = text);
+
+        // A tap on a row of a list (e.g. a choice dialog's).
+        public static bool ClickListItem(string idName, int position)
+            => Invoke(() => ((AdapterView)(FindView(idName) ?? throw new InvalidOperationException("No view " + idName))).PerformItemClick(position));
+
+        // Scrolls a list so that the item at position is the first shown.
+        public static void ScrollTo(string idName, int position)
+            => Invoke(() => ((Android.Support.V7.Widget.RecyclerView)(FindView(idName) ?? throw new InvalidOperationException("No view " + idName))).ScrollTo(position));
+
+        public static void PullToRefresh(string idName)
+            => Invoke(() => ((Android.Support.V4.Widget.SwipeRefreshLayout)(FindView(idName) ?? throw new InvalidOperationException("No view " + idName))).PullToRefresh());
+
+        // What a page's script sends the app: calls the method the object added under interfaceName exports.
+        public static void CallJavascriptInterface(string webViewIdName, string interfaceName, string method, params object[] args)
+        {
+            Invoke(() =>
+            {
+                var web = (Android.Webkit.WebView)(FindView(webViewIdName) ?? throw new InvalidOperationException("No view " + webViewIdName));
+                var target = web.Interfaces.TryGetValue(interfaceName, out var o) ? o : throw new InvalidOperationException("No interface " + interfaceName);
+                var member = target.GetType().GetMethods().FirstOrDefault(m =>
+                    m.GetCustomAttribute<Java.Interop.ExportAttribute>()?.Name == method
+                    || m.Name == method && m.GetCustomAttribute<Android.Webkit.JavascriptInterfaceAttribute>() != null)
+                    ?? throw new InvalidOperationException(interfaceName + " exports no " + method);
+                member.Invoke(target, args);
+            });
+        }
+
+        // The user follows a link in the page: the app's client may take the navigation, else the page loads.
+        public static void FollowLink(string webViewIdName, string url)
+        {
+            Invoke(() =>
+            {
+                var web = (Android.Webkit.WebView)(FindView(webViewIdName) ?? throw new InvalidOperationException("No view " + webViewIdName));
+                if (!web.Client.ShouldOverrideUrlLoading(web, new Android.Webkit.WebResourceRequest(url)))
+                    web.LoadUrl(url);
+            });
+        }
 
         // What the screen shows: the top activity's views and each shown dialog, one view per line.
         public static string Describe()

@@ -74,6 +74,9 @@ namespace Acr.UserDialogs
     public static class UserDialogs
     {
         public static IUserDialogs Instance { get; set; } = new UserDialogsStandIn();
+
+        /// <summary>Android: the activity dialogs would be drawn over; nothing is drawn here.</summary>
+        public static void Init(object activity) { }
     }
 
     /// <summary>

@@ -316,7 +316,12 @@ namespace MvvmCross.Core.ViewModels
 
     #region application and start
 
-    public class MvxApplication
+    public interface IMvxApplication
+    {
+        void Initialize();
+    }
+
+    public class MvxApplication : IMvxApplication
     {
         public virtual void Initialize() { }
 

@@ -1,7 +1,7 @@
-// Stands in for the Branch deep-link SDK (BranchXamarinSDK). There is no Branch server: the session opens
-// on the device at once, the first Init of a process tells its callback InitSessionComplete with the
-// session's data (no link clicked; the first session since install on the first launch), later Inits
-// join the open session without a callback.
+// Stands in for the Branch deep-link SDK (BranchXamarinSDK). There is no Branch server: the first Init of
+// a process opens the session and its answer reaches the callback's InitSessionComplete on the main thread
+// afterwards (no link clicked; the first session since install on the first launch); later Inits join the
+// open session without a callback.
 using System.Collections.Generic;
 using Android.App;
 using Android.Content;
@@ -49,11 +49,11 @@ namespace BranchXamarinSDK
                 firstSession = !installed;
                 installed = true;
             }
-            callback.InitSessionComplete(new Dictionary<string, object>
+            AndroidStandIn.AndroidHost.Post(() => callback.InitSessionComplete(new Dictionary<string, object>
             {
                 { "+clicked_branch_link", false },
                 { "+is_first_session", firstSession },
-            });
+            }));
         }
 
         // The app process ended: the next Init opens a new session.

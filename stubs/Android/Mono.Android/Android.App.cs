@@ -146,7 +146,6 @@ namespace Android.App
         internal Activity Activity { get; }
         internal readonly List<Fragment> Fragments = new List<Fragment>();
 
-        public Fragment FindFragmentByTag(string tag) => Fragments.LastOrDefault(f => f.Tag == tag);
     }
 
     public class Fragment : Java.Lang.Object
@@ -159,7 +158,6 @@ namespace Android.App
         public string Tag { get; internal set; }
         public View View { get; internal set; }
         public Android.Content.Res.Resources Resources => Activity?.Resources ?? AndroidHost.Resources;
-        public bool IsAdded => Activity != null;
 
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
@@ -168,7 +166,6 @@ namespace Android.App
         public virtual void OnResume() { }
         public virtual void OnPause() { }
         public virtual void OnStop() { }
-        public virtual void OnDestroyView() { }
         public virtual void OnDestroy() { }
     }
 
@@ -245,7 +242,6 @@ namespace Android.App
             OnDismiss(Dialog);
             OnPause();
             OnStop();
-            OnDestroyView();
             OnDestroy();
             manager?.Fragments.Remove(this);
         }

@@ -27,9 +27,10 @@ namespace Android.Content
 
         public virtual Java.Lang.Object GetSystemService(string name) => AndroidHost.SystemService(name);
 
-        public string GetString(int resId) => Resources.GetString(resId);
-
         public Res.TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs) => new Res.TypedArray();
+        public Res.TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => new Res.TypedArray();
+
+        public Res.ColorStateList GetColorStateList(int id) => Res.ColorStateList.ValueOf(Resources.GetColor(id));
 
         public virtual void StartActivity(Intent intent) => AndroidHost.StartActivity(this, intent, -1);
 
@@ -213,8 +214,6 @@ namespace Android.Content.Res
 
         [Obsolete("deprecated")]
         public Graphics.Color GetColor(int id) => new Graphics.Color(values.GetColor(id));
-
-        public float GetDimension(int id) => values.GetDimension(id);
 
         public int GetDimensionPixelSize(int id) => (int)Math.Round(values.GetDimension(id));
 

@@ -56,12 +56,6 @@ namespace Android.OS
     {
         public Handler() { }
 
-        public bool Post(Action action)
-        {
-            AndroidHost.Post(action);
-            return true;
-        }
-
         public bool PostDelayed(Action action, long delayMillis)
         {
             AndroidHost.PostDelayed(action, delayMillis);

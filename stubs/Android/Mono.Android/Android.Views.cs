@@ -63,8 +63,6 @@ namespace Android.Views
 
     public enum Keycode { Back = 4, Enter = 66 }
 
-    public enum KeyEventActions { Down = 0, Up = 1 }
-
     public class ContextThemeWrapper : ContextWrapper
     {
         public ContextThemeWrapper() { }
@@ -73,31 +71,21 @@ namespace Android.Views
 
     public class MotionEvent : Java.Lang.Object
     {
-        readonly float x, y;
+        readonly float x;
 
-        MotionEvent(MotionEventActions action, float x, float y)
+        MotionEvent(MotionEventActions action, float x)
         {
             Action = action;
             this.x = x;
-            this.y = y;
         }
 
         public MotionEventActions Action { get; }
         public float GetX() => x;
-        public float GetY() => y;
-        public static MotionEvent Obtain(MotionEvent other) => new MotionEvent(other.Action, other.x, other.y);
-        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent(action, x, y);
+        public static MotionEvent Obtain(MotionEvent other) => new MotionEvent(other.Action, other.x);
     }
 
     public class KeyEvent : Java.Lang.Object
     {
-        public KeyEvent(KeyEventActions action, Keycode code)
-        {
-            Action = action;
-            KeyCode = code;
-        }
-        public KeyEventActions Action { get; }
-        public Keycode KeyCode { get; }
     }
 
     public class ViewConfiguration : Java.Lang.Object
@@ -110,15 +98,14 @@ namespace Android.Views
     {
         ViewStates visibility;
         ViewGroup.LayoutParams layoutParameters;
-        readonly List<IOnClickListener> clickListeners = new List<IOnClickListener>();
         IOnClickListener clickListener;
         IOnFocusChangeListener focusListener;
-        IOnKeyListener keyListener;
         IOnTouchListener touchListener;
 
         public View(Context context) { Context = context; }
         public View(Context context, IAttributeSet attrs) : this(context) { }
         public View(Context context, IAttributeSet attrs, int defStyleAttr) : this(context) { }
+        public View(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context) { }
         protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Context Context { get; private set; }
@@ -143,10 +130,7 @@ namespace Android.Views
         public Android.Animation.StateListAnimator StateListAnimator { get; set; }
         public StatusBarVisibility SystemUiVisibility { get; set; }
         public bool IsFocused { get; private set; }
-        public int PaddingLeft { get; private set; }
-        public int PaddingTop { get; private set; }
-        public int PaddingRight { get; private set; }
-        public int PaddingBottom { get; private set; }
+        internal int[] Padding { get; private set; } = new int[4];
 
         public virtual ViewStates Visibility
         {
@@ -183,16 +167,19 @@ namespace Android.Views
             }
         }
 
+        // Nothing is measured or laid out, so a view has no size or position.
+        public int Width => 0;
+        public int Height => 0;
+        public int Top => 0;
+
         public IBinder WindowToken => RootView is Window.Decor decor ? decor.Token : null;
 
         public event EventHandler Click;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
-        public event EventHandler<KeyEventArgs> KeyPress;
-        public event EventHandler<TouchEventArgs> Touch;
 
         public void SetOnClickListener(IOnClickListener listener) => clickListener = listener;
         public void SetOnFocusChangeListener(IOnFocusChangeListener listener) => focusListener = listener;
-        public void SetOnKeyListener(IOnKeyListener listener) => keyListener = listener;
+        // The stand-in device sends no touch events; the listener is kept.
         public void SetOnTouchListener(IOnTouchListener listener) => touchListener = listener;
 
         // A tap: the click listener and the Click handlers run.
@@ -210,26 +197,6 @@ namespace Android.Views
                 handled = true;
             }
             return handled;
-        }
-
-        public bool DispatchTouchEvent(MotionEvent e)
-        {
-            if (touchListener != null && touchListener.OnTouch(this, e))
-                return true;
-            var args = new TouchEventArgs(true, e);
-            Touch?.Invoke(this, args);
-            return Touch != null && args.Handled || OnTouchEvent(e);
-        }
-
-        public virtual bool OnTouchEvent(MotionEvent e) => false;
-
-        public bool DispatchKeyEvent(KeyEvent e)
-        {
-            if (keyListener != null && keyListener.OnKey(this, e.KeyCode, e))
-                return true;
-            var args = new KeyEventArgs(true, e.KeyCode, e);
-            KeyPress?.Invoke(this, args);
-            return KeyPress != null && args.Handled;
         }
 
         public bool RequestFocus()
@@ -264,13 +231,7 @@ namespace Android.Views
 
         public virtual void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
         public void SetBackgroundResource(int resid) => Background = new Drawable { ResourceId = resid };
-        public virtual void SetPadding(int left, int top, int right, int bottom)
-        {
-            PaddingLeft = left;
-            PaddingTop = top;
-            PaddingRight = right;
-            PaddingBottom = bottom;
-        }
+        public virtual void SetPadding(int left, int top, int right, int bottom) => Padding = new[] { left, top, right, bottom };
 
         public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
 
@@ -307,30 +268,6 @@ namespace Android.Views
             }
             public bool Handled { get; set; }
             public bool HasFocus { get; }
-        }
-
-        public class KeyEventArgs : EventArgs
-        {
-            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e)
-            {
-                Handled = handled;
-                KeyCode = keyCode;
-                Event = e;
-            }
-            public bool Handled { get; set; }
-            public Keycode KeyCode { get; }
-            public KeyEvent Event { get; }
-        }
-
-        public class TouchEventArgs : EventArgs
-        {
-            public TouchEventArgs(bool handled, MotionEvent e)
-            {
-                Handled = handled;
-                Event = e;
-            }
-            public bool Handled { get; set; }
-            public MotionEvent Event { get; }
         }
 
         public interface IOnClickListener : IJavaObject
@@ -385,6 +322,7 @@ namespace Android.Views
         public ViewGroup(Context context) : base(context) { }
         public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         internal IReadOnlyList<View> Children => children;
@@ -414,20 +352,16 @@ namespace Android.Views
         public virtual void RemoveView(View view)
         {
             if (children.Remove(view))
-            {
                 view.Parent = null;
-                OnViewRemoved(view);
-            }
         }
 
-        public virtual void RemoveAllViews()
+        internal void RemoveAllViews()
         {
             foreach (var child in children.ToList())
                 RemoveView(child);
         }
 
         public virtual void OnViewAdded(View child) { }
-        public virtual void OnViewRemoved(View child) { }
 
         public override View FindViewById(int id)
         {
@@ -650,7 +584,6 @@ namespace Android
         public static class Permission
         {
             public const string ReadContacts = "android.permission.READ_CONTACTS";
-            public const string SendSms = "android.permission.SEND_SMS";
         }
     }
 }

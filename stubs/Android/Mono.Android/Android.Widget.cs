@@ -30,6 +30,7 @@ namespace Android.Widget
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public new class LayoutParams : MarginLayoutParams
@@ -44,6 +45,7 @@ namespace Android.Widget
         public LinearLayout(Context context) : base(context) { }
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Orientation Orientation { get; set; }
@@ -61,6 +63,7 @@ namespace Android.Widget
         public RelativeLayout(Context context) : base(context) { }
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected RelativeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public new class LayoutParams : MarginLayoutParams
@@ -98,6 +101,7 @@ namespace Android.Widget
         public TextView(Context context) : base(context) { }
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public TextView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
@@ -176,6 +180,7 @@ namespace Android.Widget
         public Button(Context context) : base(context) { Init(); }
         public Button(Context context, IAttributeSet attrs) : base(context, attrs) { Init(); }
         public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Init(); }
+        public Button(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { Init(); }
         protected Button(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { Init(); }
 
         void Init()
@@ -191,6 +196,8 @@ namespace Android.Widget
 
         public CompoundButton(Context context) : base(context) { }
         public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public CompoundButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public CompoundButton(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected CompoundButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
@@ -260,6 +267,8 @@ namespace Android.Widget
     {
         public Switch(Context context) : base(context) { }
         public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public Switch(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public Switch(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected Switch(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Drawable ThumbDrawable { get; set; } = new Drawable();
@@ -277,16 +286,16 @@ namespace Android.Widget
         public RadioGroup(Context context) : base(context) { }
         public RadioGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public int CheckedRadioButtonId { get; private set; } = -1;
+        int checkedId = -1;
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
         public void Check(int id)
         {
-            if (id == CheckedRadioButtonId)
+            if (id == checkedId)
                 return;
             foreach (var button in Children.OfType<RadioButton>())
                 button.Checked = button.Id == id;
-            CheckedRadioButtonId = id;
+            checkedId = id;
             CheckedChange?.Invoke(this, new CheckedChangeEventArgs(id));
         }
 
@@ -385,6 +394,7 @@ namespace Android.Widget
         public ImageView(Context context) : base(context) { }
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public ImageView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public ImageView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected ImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Drawable Drawable { get; private set; }
@@ -412,6 +422,7 @@ namespace Android.Widget
         public ImageButton(Context context) : base(context) { Init(); }
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { Init(); }
         public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { Init(); }
+        public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { Init(); }
         protected ImageButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { Init(); }
 
         void Init()
@@ -522,7 +533,7 @@ namespace Android.Widget
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public ChoiceMode ChoiceMode { get; set; }
-        public int SelectedItemPosition { get; private set; }
+        internal int SelectedItemPosition { get; private set; }
 
         public IListAdapter Adapter
         {

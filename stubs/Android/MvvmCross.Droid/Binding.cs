@@ -308,7 +308,7 @@ namespace MvvmCross.Binding.BindingContext
             var targetBinding = MvxTargetBindingFactoryRegistry.Create(description.Target, description.TargetName ?? "");
             if (targetBinding == null)
             {
-                MvxBindingTrace.Trace(MvxTraceLevel.Warning, "Unable to bind: target property {0} not found on {1}", description.TargetName, description.Target.GetType().Name);
+                MvxBindingTrace.Trace(MvxTraceLevel.Warning, "Unable to bind: target property {0} not found or read-only on {1}", description.TargetName, description.Target.GetType().Name);
                 return null;
             }
             return new MvxFullBinding(description, targetBinding);
@@ -496,7 +496,7 @@ namespace MvvmCross.Binding.Bindings.Target
     {
         protected MvxTargetBinding(object target) { Target = target; }
 
-        protected object Target { get; private set; }
+        protected object Target { get; }
 
         public abstract Type TargetType { get; }
         public virtual MvxBindingMode DefaultMode => MvxBindingMode.OneWay;
@@ -513,11 +513,7 @@ namespace MvvmCross.Binding.Bindings.Target
             GC.SuppressFinalize(this);
         }
 
-        protected virtual void Dispose(bool isDisposing)
-        {
-            if (isDisposing)
-                Target = null;
-        }
+        protected virtual void Dispose(bool isDisposing) { }
     }
 
     // Sets the target on the main thread; changes the binding itself made are not reported back.

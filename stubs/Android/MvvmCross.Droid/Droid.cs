@@ -83,6 +83,7 @@ namespace MvvmCross.Binding.Droid.Views
         public MvxImageView(Context context) : base(context) { }
         public MvxImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public MvxImageView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public MvxImageView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected MvxImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public string ImageUrl
@@ -127,7 +128,7 @@ namespace MvvmCross.Droid.Views
     {
         internal const string LaunchData = "MvxLaunchData";
 
-        internal static IMvxBindingContext NewBindingContext(Activity activity)
+        internal static IMvxAndroidBindingContext NewBindingContext(Activity activity)
             => new MvxAndroidBindingContext(activity, new MvxLayoutInflaterHolder(() => activity));
 
         internal static void Create(Activity activity, IMvxView view)
@@ -192,7 +193,13 @@ namespace MvvmCross.Droid.Views
         public MvxActivity() { BindingContext = MvxActivityLifecycle.NewBindingContext(this); }
         protected MvxActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { BindingContext = MvxActivityLifecycle.NewBindingContext(this); }
 
-        public IMvxBindingContext BindingContext { get; set; }
+        public IMvxAndroidBindingContext BindingContext { get; set; }
+
+        IMvxBindingContext IMvxBindingContextOwner.BindingContext
+        {
+            get => BindingContext;
+            set => BindingContext = (IMvxAndroidBindingContext)value;
+        }
 
         public object DataContext
         {
@@ -233,9 +240,16 @@ namespace MvvmCross.Droid.Views
         }
     }
 
-    // Shows its layout, runs the app's Setup once (MvxAndroidSetupSingleton) and, when that is done while
-    // it is in front, starts the app (IMvxAppStart). The app start runs once per process: a splash
-    // started again later (e.g. by a deep link) does not start the app a second time.
+    public static class MvxFragmentExtensions
+    {
+        public static View BindingInflate(this MvxDialogFragment fragment, int resourceId, ViewGroup viewGroup)
+            => fragment.BindingContext.BindingInflate(resourceId, viewGroup);
+    }
+
+    // Shows its layout and has the app's Setup run (once per process, MvxAndroidSetupSingleton); when the
+    // setup is done and the splash is still in front, it starts the app (IMvxAppStart). The setup's
+    // completion comes back on the main thread after the splash has resumed, as from MvvmCross's
+    // background setup.
     public abstract class MvxSplashScreenActivity : MvxActivity
     {
         protected const int NoContent = 0;
@@ -255,7 +269,7 @@ namespace MvvmCross.Droid.Views
         {
             base.OnResume();
             isResumed = true;
-            Platform.MvxAndroidSetupSingleton.EnsureSingletonAvailable(this).InitializeFromSplashScreen(this);
+            AndroidHost.Post(() => Platform.MvxAndroidSetupSingleton.EnsureSingletonAvailable(this).InitializeFromSplashScreen(this));
         }
 
         protected override void OnPause()
@@ -271,11 +285,7 @@ namespace MvvmCross.Droid.Views
             TriggerFirstNavigate();
         }
 
-        protected virtual void TriggerFirstNavigate()
-        {
-            if (Platform.MvxAndroidSetupSingleton.TakeAppStart())
-                Mvx.Resolve<IMvxAppStart>().Start();
-        }
+        protected virtual void TriggerFirstNavigate() => Mvx.Resolve<IMvxAppStart>().Start();
     }
 
     public class MvxAndroidViewDispatcher : IMvxViewDispatcher
@@ -437,9 +447,15 @@ namespace MvvmCross.Droid.Views.Fragments
         public MvxDialogFragment() { BindingContext = NewContext(); }
         protected MvxDialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { BindingContext = NewContext(); }
 
-        IMvxBindingContext NewContext() => new MvxAndroidBindingContext(null, new MvxLayoutInflaterHolder(() => (Context)Activity ?? AndroidHost.Application));
+        IMvxAndroidBindingContext NewContext() => new MvxAndroidBindingContext(null, new MvxLayoutInflaterHolder(() => (Context)Activity ?? AndroidHost.Application));
 
-        public IMvxBindingContext BindingContext { get; set; }
+        public IMvxAndroidBindingContext BindingContext { get; set; }
+
+        IMvxBindingContext IMvxBindingContextOwner.BindingContext
+        {
+            get => BindingContext;
+            set => BindingContext = (IMvxAndroidBindingContext)value;
+        }
 
         public object DataContext
         {
@@ -493,7 +509,13 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
         public MvxAppCompatActivity() { BindingContext = MvxActivityLifecycle.NewBindingContext(this); }
         protected MvxAppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { BindingContext = MvxActivityLifecycle.NewBindingContext(this); }
 
-        public IMvxBindingContext BindingContext { get; set; }
+        public IMvxAndroidBindingContext BindingContext { get; set; }
+
+        IMvxBindingContext IMvxBindingContextOwner.BindingContext
+        {
+            get => BindingContext;
+            set => BindingContext = (IMvxAndroidBindingContext)value;
+        }
 
         public object DataContext
         {

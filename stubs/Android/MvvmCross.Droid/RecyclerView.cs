@@ -163,7 +163,14 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
 
         protected MvxRecyclerViewHolder(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public IMvxBindingContext BindingContext { get; set; }
+        public IMvxAndroidBindingContext BindingContext { get; set; }
+
+        IMvxBindingContext IMvxBindingContextOwner.BindingContext
+        {
+            get => BindingContext;
+            set => BindingContext = (IMvxAndroidBindingContext)value;
+        }
+
         public ICommand Click { get; set; }
         public ICommand LongClick { get; set; }
 
@@ -172,6 +179,8 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
             get => BindingContext.DataContext;
             set => BindingContext.DataContext = value;
         }
+
+        public void DelayBind(Action action) => BindingContext.DelayBind(action);
 
         void Execute(ICommand command)
         {

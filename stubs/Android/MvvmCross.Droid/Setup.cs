@@ -20,14 +20,6 @@ using MvvmCross.Platform;
 using MvvmCross.Platform.Platform;
 using MvvmCross.Platform.Plugins;
 
-namespace MvvmCross.Core.ViewModels
-{
-    public interface IMvxApplication
-    {
-        void Initialize();
-    }
-}
-
 namespace MvvmCross.Droid.Platform
 {
     public abstract class MvxAndroidSetup
@@ -78,7 +70,6 @@ namespace MvvmCross.Droid.Platform
     {
         static readonly object gate = new object();
         static MvxAndroidSetupSingleton instance;
-        static bool appStarted;
         readonly MvxAndroidSetup setup;
         bool initialized;
 
@@ -108,25 +99,12 @@ namespace MvvmCross.Droid.Platform
             splashScreen.InitializationComplete();
         }
 
-        // True for the first caller only: the app start runs once per process.
-        internal static bool TakeAppStart()
-        {
-            lock (gate)
-            {
-                if (appStarted)
-                    return false;
-                appStarted = true;
-                return true;
-            }
-        }
-
         // A new app process: nothing is set up or started.
         internal static void Reset()
         {
             lock (gate)
             {
                 instance = null;
-                appStarted = false;
             }
             MvxPluginLoader.Reset();
             MvxLoaderPluginRegistry.Clear();

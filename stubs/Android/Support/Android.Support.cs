@@ -42,7 +42,7 @@ namespace Android.Support.V4.Graphics
             var c1 = new Color(color1);
             var c2 = new Color(color2);
             int Mix(byte a, byte b) => (int)(a * (1 - ratio) + b * ratio);
-            return Color.Argb(Mix(c1.A, c2.A), Mix(c1.R, c2.R), Mix(c1.G, c2.G), Mix(c1.B, c2.B));
+            return Color.Argb(Mix(c1.A, c2.A), Mix(c1.R, c2.R), Mix(c1.G, c2.G), Mix(c1.B, c2.B)).ToArgb();
         }
     }
 }
@@ -132,7 +132,6 @@ namespace Android.Support.V7.Widget
         View.IOnFocusChangeListener queryFocusListener;
 
         public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
-        public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
 
         public string Query => query.Text;
         public string QueryHint
@@ -143,12 +142,7 @@ namespace Android.Support.V7.Widget
         public bool Iconified { get; set; } = true;
         internal bool IconifiedByDefault { get; private set; } = true;
 
-        public void SetQuery(string text, bool submit)
-        {
-            query.Text = text;
-            if (submit)
-                QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(true, text));
-        }
+        public void SetQuery(string text, bool submit) => query.Text = text;
 
         public void SetIconifiedByDefault(bool iconified) => IconifiedByDefault = iconified;
         public void OnActionViewExpanded() => Iconified = false;
@@ -169,17 +163,6 @@ namespace Android.Support.V7.Widget
             }
             public bool Handled { get; set; }
             public string NewText { get; }
-        }
-
-        public class QueryTextSubmitEventArgs : EventArgs
-        {
-            public QueryTextSubmitEventArgs(bool handled, string query)
-            {
-                Handled = handled;
-                Query = query;
-            }
-            public bool Handled { get; set; }
-            public string Query { get; }
         }
     }
 
@@ -242,9 +225,5 @@ namespace Android.Support.Design.Widget
     {
         public TextInputLayout(Context context) : base(context) { }
         public TextInputLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public string Error { get; set; }
-        public bool ErrorEnabled { get; set; }
-        public string Hint { get; set; }
     }
 }

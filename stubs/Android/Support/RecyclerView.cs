@@ -295,6 +295,9 @@ namespace Android.Support.V7.Widget
 
         public abstract class ViewCacheExtension : Java.Lang.Object
         {
+            protected ViewCacheExtension() { }
+            protected ViewCacheExtension(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
             public abstract View GetViewForPositionAndType(Recycler recycler, int position, int type);
         }
     }
