@@ -4,7 +4,6 @@ using Android.Runtime;
 using Android.Support.Design.Widget;
 using Android.Util;
 using ObneRia.Droid.HelperClasses;
-using ObneRia.ViewModels.CustomizableViews;
 
 namespace ObneRia.Droid
 {

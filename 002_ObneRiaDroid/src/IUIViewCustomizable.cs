@@ -1,11 +1,8 @@
 using Android.Animation;
 using Android.Graphics.Drawables;
 using MvvmCross.Binding.Droid.Views;
-using ObneRia.Core.Analytics;
 using ObneRia.Core.HelperClasses;
-using ObneRia.Core.Managers.UserManagement;
 using MvvmCross.Core.ViewModels;
-using ObneRia.Core.ModelViews;
 using ObneRia.Core.ViewModels;
 
 namespace ObneRia.Droid

@@ -10,7 +10,6 @@ using Android.Support.V7.Widget;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using ObneRia.ViewModels.CustomizableViews;
 
 namespace ObneRia.Droid
 {

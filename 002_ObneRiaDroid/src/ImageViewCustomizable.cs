@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Util;
 using Android.Widget;
-using ObneRia.Core.UI.Infrastructure;
 using ObneRia.Droid.HelperClasses;
 
 namespace ObneRia.Droid

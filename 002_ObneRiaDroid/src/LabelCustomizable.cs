@@ -5,7 +5,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using ObneRia.Core.UI.Infrastructure;
 using ObneRia.Droid.HelperClasses;
 
 namespace ObneRia.Droid

@@ -121,7 +121,7 @@ namespace ObneRia.Droid
 
         #region IUICustomizable Implementation
 
-        public IMvxInteraction<AnalyticsObject> SendAnalytics { get; }
+        public IMvxInteraction<AnalyticsObject> SendAnalytics { get; set; }
 
         private string _UI_navigationBar_Color = null;
 
@@ -301,7 +301,7 @@ namespace ObneRia.Droid
 
         #region IUICustomizable Implementation
 
-        public IMvxInteraction<AnalyticsObject> SendAnalytics { get; }
+        public IMvxInteraction<AnalyticsObject> SendAnalytics { get; set; }
 
         string _UI_navigationBar_Color = null;
 

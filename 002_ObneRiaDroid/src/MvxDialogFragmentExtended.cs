@@ -28,6 +28,12 @@ namespace ObneRia.Droid
             CustomizedUIObjects = new ObneRia.Core.HelperClasses.CustomizedUIObjects();
         }
 
+        protected MvxDialogFragmentExtended(System.IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+            CustomizableUIObjects = new CustomizableUIObjects();
+            CustomizedUIObjects = new ObneRia.Core.HelperClasses.CustomizedUIObjects();
+        }
+
         public CustomizableUIObjects CustomizableUIObjects { get; }
 
         /// <summary>
@@ -62,7 +68,7 @@ namespace ObneRia.Droid
             this.TrackEvent("Loaded", null);
         }
 
-        public IMvxInteraction<AnalyticsObject> SendAnalytics => sendAnalytics;
+        public IMvxInteraction<AnalyticsObject> SendAnalytics { get => sendAnalytics; set => sendAnalytics = value; }
 
         public override void OnCancel(IDialogInterface dialog)
         {

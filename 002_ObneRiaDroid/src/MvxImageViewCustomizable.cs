@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Graphics.Drawables;
 using Android.Util;
 using MvvmCross.Binding.Droid.Views;
-using ObneRia.Core.UI.Infrastructure;
 using ObneRia.Droid.HelperClasses;
 
 namespace ObneRia.Droid
@@ -144,5 +143,26 @@ namespace ObneRia.Droid
         }
 
         public bool _UI_Masks_To_Bound { get; set; }
+
+        private bool isRound;
+        /// <summary>
+        /// A round image is clipped to an oval instead of the rounded rectangle.
+        /// </summary>
+        public bool IsRound
+        {
+            get
+            {
+                return isRound;
+            }
+            set
+            {
+                isRound = value;
+                var drawable = Background as GradientDrawable;
+                if (drawable != null)
+                {
+                    drawable.SetShape(isRound ? ShapeType.Oval : ShapeType.Rectangle);
+                }
+            }
+        }
     }
 }

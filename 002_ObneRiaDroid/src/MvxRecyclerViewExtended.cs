@@ -4,9 +4,7 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using Android.Util;
-using MvvmCross.Platform.WeakSubscription;
 using Android.Views;
-using MvvmCross.Droid.Support.V7.RecyclerView.WeakEventHandlers;
 
 namespace ObneRia.Droid
 {

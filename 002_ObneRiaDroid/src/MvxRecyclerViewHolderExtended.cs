@@ -31,7 +31,7 @@ namespace ObneRia.Droid
             // Bindings are deferred until the binding context has a data context.
             this.DelayBind(() =>
 			{
-				var bindingSet = this.CreateBindingSetCommon<MvxRecyclerViewHolderExtended, MvxViewModelExtended>();
+				this.CreateBindingSetCommon<MvxRecyclerViewHolderExtended, MvxViewModelExtended>(this);
 			});
 		}
         #region IUICustomizable

@@ -5,7 +5,6 @@ using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Util;
 using MvvmCross.Droid.Support.V4;
-using ObneRia.Core.UI.Infrastructure;
 using ObneRia.Droid.HelperClasses;
 
 namespace ObneRia.Droid

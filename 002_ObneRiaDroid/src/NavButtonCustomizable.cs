@@ -5,8 +5,6 @@ using Android.Graphics;
 using Android.Support.V4.Content;
 using Android.Util;
 using Android.Widget;
-using MvvmCross.Platform.Droid.Views;
-using ObneRia.Core.UI.Infrastructure;
 using ObneRia.Droid.HelperClasses;
 
 namespace ObneRia.Droid

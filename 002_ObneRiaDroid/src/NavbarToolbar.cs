@@ -8,7 +8,6 @@ using Android.App;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using static Android.Views.ViewGroup;
-using Android.Graphics.Drawables.Shapes;
 using Android.OS;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 

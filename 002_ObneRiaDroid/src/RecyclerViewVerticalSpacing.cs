@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Graphics;
 using Android.Support.V7.Widget;
-using Android.Support.V7.Widget.Helper;
 using Android.Views;
 using ObneRia.Droid.HelperClasses;
 
@@ -38,7 +37,7 @@ namespace ObneRia.Droid
 		public long _UI_Spacing
 		{
 			get { return _UI_spacing; }
-			set { _UI_spacing = value.ConvertDpToPixel(); }
+			set { _UI_spacing = SizeUtils.ConvertDpToPixel(value); }
 		}
 	}
 }

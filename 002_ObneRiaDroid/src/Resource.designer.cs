@@ -6,7 +6,7 @@ namespace ObneRia.Droid {
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource {
 		
-		public class Id {
+		public partial class Id {
 			
 			public const int AboutUs = 2131296256;
 			

@@ -19,9 +19,7 @@ using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using System.Collections.Generic;
 using ObneRia.Core.Models;
-using Common = ObneRia.Core.HelperClasses.Common;
 using ObneRia.Core.HelperClasses;
-using ObneRia.Core.Parsers;
 using ObneRia.Core.ViewModels;
 using System.Linq;
 using System.Reflection;
@@ -302,7 +300,7 @@ namespace ObneRia.Droid
         {
             System.Console.WriteLine($"Branch session initialization error: {error.ErrorCode}");
 
-            Intent errorIntent = new Intent(this, typeof(BranchErrorActivity));
+            Intent errorIntent = new Intent(this, typeof(BranchActivity));
             errorIntent.PutExtra("ErrorCode", error.ErrorCode);
             errorIntent.PutExtra("ErrorMessage", error.ErrorMessage);
             StartActivity(Intent);
@@ -354,7 +352,7 @@ namespace ObneRia.Droid
                 NotificationManager notificationManager = (NotificationManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.NotificationService);
 
 
-                Notification.Builder builder = new Notification.Builder(this);
+                Android.App.Notification.Builder builder = new Android.App.Notification.Builder(this);
                 Intent notificationIntent = new Intent(this, typeof(SplashScreen));
                 // ClearTop reuses a SplashScreen already on the stack, so the tap arrives through
                 // OnNewIntent.

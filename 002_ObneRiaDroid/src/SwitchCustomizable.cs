@@ -4,7 +4,6 @@ using Android.Graphics;
 using Android.Runtime;
 using Android.Util;
 using Android.Widget;
-using ObneRia.ViewModels.CustomizableViews;
 
 namespace ObneRia.Droid
 {

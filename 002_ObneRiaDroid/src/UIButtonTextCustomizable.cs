@@ -3,11 +3,9 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Runtime;
-using Android.Support.V7.Content.Res;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using ObneRia.ViewModels.CustomizableViews;
 
 namespace ObneRia.Droid
 {

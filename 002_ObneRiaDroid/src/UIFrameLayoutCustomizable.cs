@@ -5,7 +5,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Widget;
 using ObneRia.Droid.HelperClasses;
-using ObneRia.ViewModels.CustomizableViews;
 
 namespace ObneRia.Droid
 {

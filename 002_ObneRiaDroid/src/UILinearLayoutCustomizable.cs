@@ -7,7 +7,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using ObneRia.Droid.HelperClasses;
-using ObneRia.ViewModels.CustomizableViews;
 
 namespace ObneRia.Droid
 {

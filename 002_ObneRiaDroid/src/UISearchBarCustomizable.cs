@@ -12,7 +12,6 @@ using Android.Views;
 using Android.Widget;
 using Java.Lang;
 using Java.Lang.Reflect;
-using ObneRia.ViewModels.CustomizableViews;
 
 namespace ObneRia.Droid
 {

@@ -4,7 +4,6 @@ using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Util;
 using Android.Views;
-using ObneRia.Core.UI.Infrastructure;
 
 namespace ObneRia.Droid
 {

@@ -5,7 +5,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Webkit;
 using ObneRia.Droid.HelperClasses;
-using ObneRia.ViewModels.CustomizableViews;
 
 namespace ObneRia.Droid
 {

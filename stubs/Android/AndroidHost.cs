@@ -140,6 +140,7 @@ namespace AndroidStandIn
         // ---- starting the app ----
 
         public static Application Application { get; private set; }
+        static Assembly appAssembly;
         public static ISet<string> GrantedPermissions { get; } = new HashSet<string>();
         internal static ResourceValues Values { get; private set; }
         internal static Resources Resources { get; private set; }
@@ -156,7 +157,7 @@ namespace AndroidStandIn
             Invoke(() =>
             {
                 Reset();
-                var app = resourceType.Assembly;
+                var app = appAssembly = resourceType.Assembly;
                 Values = new ResourceValues(resourceType, valuesDirectory ?? System.IO.Path.Combine(System.IO.Path.GetDirectoryName(app.Location), "Resources", "values"));
                 Resources = new Resources(Values);
                 PackageName = resourceType.Namespace.ToLowerInvariant();
@@ -168,6 +169,18 @@ namespace AndroidStandIn
                 var intent = new Intent(Application, launcher).SetAction(Intent.ActionMain).AddCategory(Intent.CategoryLauncher);
                 StartActivity(Application, intent, -1);
             });
+        }
+
+        // A link opened on the device (tapped elsewhere, or typed): the app's activity whose intent filter
+        // takes the VIEW action with the link's scheme and host starts with it; else another app gets it.
+        public static void OpenLink(string url)
+        {
+            var uri = Android.Net.Uri.Parse(url);
+            var target = appAssembly?.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t)
+                && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(Intent.ActionView) && f.DataScheme == uri.Scheme && (f.DataHost == null || f.DataHost == uri.Host)));
+            var intent = target != null ? new Intent(Application, target) : new Intent();
+            intent.SetAction(Intent.ActionView).AddCategory(Intent.CategoryBrowsable).Data = uri;
+            StartActivity(Application, intent, -1);
         }
 
         // Ends the app process: every activity and dialog goes, and the device's records are cleared.
@@ -192,6 +205,34 @@ namespace AndroidStandIn
                 MvvmCross.Droid.Platform.MvxAndroidSetupSingleton.Reset();
                 BranchXamarinSDK.BranchAndroid.EndSession();
             });
+        }
+
+        // The type the code at frame casts the result of its call to the named method to (castclass right
+        // after the call), or null when it does not cast it.
+        internal static Type CastTypeAtCaller(System.Diagnostics.StackFrame frame, string calledName)
+        {
+            var method = frame.GetMethod();
+            var il = method?.GetMethodBody()?.GetILAsByteArray();
+            var offset = frame.GetILOffset();
+            if (il == null || offset < 0)
+                return null;
+            var typeArgs = method.DeclaringType?.IsGenericType == true ? method.DeclaringType.GetGenericArguments() : null;
+            var methodArgs = method.IsGenericMethod ? method.GetGenericArguments() : null;
+            // The frame's offset is where its statement starts; the first call of that name from there is the one.
+            for (int at = offset; at <= offset + 64 && at + 10 <= il.Length; at++)
+            {
+                if (il[at] != 0x28 && il[at] != 0x6F)
+                    continue;
+                try
+                {
+                    if (method.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1), typeArgs, methodArgs)?.Name == calledName)
+                        return il[at + 5] == 0x74 ? method.Module.ResolveType(BitConverter.ToInt32(il, at + 6), typeArgs, methodArgs) : null;
+                }
+                catch (ArgumentException)
+                {
+                }
+            }
+            return null;
         }
 
         // Android makes app components through their JNI constructor when they have no default one.
@@ -410,14 +451,20 @@ namespace AndroidStandIn
 
         public static string NameOfId(int id) => Values?.Name("id", id);
 
-        // The view with that id name on the top window (a shown one first).
+        // The view with that id name on the top window (a shown one first); "outer/inner" names the inner
+        // view inside the outer one, where an id is used more than once.
         public static View FindView(string idName)
         {
             return Invoke(() =>
             {
-                var id = IdOf(idName);
-                var views = FindAll(TopWindow?.DecorView, v => id != 0 && v.Id == id).ToList();
-                return views.FirstOrDefault(v => v.IsShown) ?? views.FirstOrDefault();
+                var found = TopWindow?.DecorView;
+                foreach (var name in idName.Split('/'))
+                {
+                    var id = IdOf(name);
+                    var views = FindAll(found, v => id != 0 && v.Id == id).ToList();
+                    found = views.FirstOrDefault(v => v.IsShown) ?? views.FirstOrDefault();
+                }
+                return found;
             });
         }
 
@@ -442,14 +489,31 @@ namespace AndroidStandIn
 
         public static bool ClickText(string text) => Tap(FindViewByText(text) ?? throw new InvalidOperationException("Nothing shows " + text));
 
-        static bool Tap(View view) => Invoke(() => view.IsShown && view.Enabled && (view.PerformClick() || true));
+        // A view that takes no click passes the tap to the one around it (a list row's text to its list).
+        static bool Tap(View view) => Invoke(() =>
+        {
+            if (!view.IsShown || !view.Enabled)
+                return false;
+            if (view is EditText && !view.IsFocused)
+                return view.RequestFocus();   // the first tap on a text field focuses it
+            for (var v = view; v != null; v = v.Parent)
+            {
+                if (v.Parent is AdapterView list)
+                    return list.PerformItemClick(Enumerable.Range(0, list.ChildCount).First(i => list.GetChildAt(i) == v)) || true;
+                if (v.PerformClick() || v.Clickable)
+                    return true;
+            }
+            return true;
+        });
 
         public static void EnterText(string idName, string text)
             => Invoke(() => ((TextView)(FindView(idName) ?? throw new InvalidOperationException("No view " + idName))).Text = text);
 
-        // A tap on a row of a list (e.g. a choice dialog's).
+        // A tap on a row of a list (e.g. a choice dialog's, or a recycler view's item at that position).
         public static bool ClickListItem(string idName, int position)
-            => Invoke(() => ((AdapterView)(FindView(idName) ?? throw new InvalidOperationException("No view " + idName))).PerformItemClick(position));
+            => Invoke(() => (FindView(idName) ?? throw new InvalidOperationException("No view " + idName)) is Android.Support.V7.Widget.RecyclerView list
+                ? Tap(list.GetChildAt(position) ?? throw new InvalidOperationException(idName + " has no item " + position))
+                : ((AdapterView)FindView(idName)).PerformItemClick(position));
 
         // Scrolls a list so that the item at position is the first shown.
         public static void ScrollTo(string idName, int position)

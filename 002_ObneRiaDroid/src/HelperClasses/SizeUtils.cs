@@ -31,6 +31,8 @@ namespace ObneRia.Droid.HelperClasses
             return (int)Math.Ceiling(pixels);
         }
 
+        public static int ConvertDpToPixel(double dp) => ConvertDpToPixel((float)dp);
+
         /// <summary>
         /// Convert scaled DimensionUnit.Px value into unscaled DimensionUnit.DP value.
         /// </summary>

@@ -9,7 +9,7 @@ using ObneRia.Core.HelperClasses;
 
 namespace ObneRia.Droid.HelperClasses
 {
-    public class ViewUtils
+    public static class ViewUtils
     {
         public enum UIStatusBarStyle
         {
@@ -42,7 +42,7 @@ namespace ObneRia.Droid.HelperClasses
             return null;
         }
 
-        public static void SetStatusBarColor(Context context, Android.Graphics.Color color)
+        public static void SetStatusBarColor(this Context context, Android.Graphics.Color color)
         {
             Activity activity = ScanForActivity(context);
             // Throws when the context has no Activity behind it.
@@ -58,7 +58,7 @@ namespace ObneRia.Droid.HelperClasses
             }
         }
 
-        public static void SetStatusBarStyle(Context context, string state)
+        public static void SetStatusBarStyle(this Context context, string state)
         {
             // LightStatusBar, meaning dark icons, exists from API 23. "LightContent" clears it for
             // light icons, "Default" sets it, and any other string leaves the flags as they were.

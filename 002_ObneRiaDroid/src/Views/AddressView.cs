@@ -8,7 +8,6 @@ using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
 using System;
 using ObneRia.Core.ValueConverters;
-using ObneRia.Droid.Adapters;
 using ObneRia.Droid.HelperClasses;
 using ObneRia.Core.ViewModels;
 

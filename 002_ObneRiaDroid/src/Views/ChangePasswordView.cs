@@ -7,7 +7,6 @@ using Android.Widget;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using ObneRia.Core.ViewModels;
-using ObneRia.Droid.Helpers;
 
 namespace ObneRia.Droid.Views
 {

@@ -13,7 +13,6 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using Com.Airbnb.Lottie;
-using Java.Util.Concurrent.Atomic;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Support.V7.AppCompat;
@@ -21,11 +20,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PCLStorage;
 using ObneRia.Core.ViewModels;
-using ObneRia.Droid.Controls;
-using ObneRia.Droid.Controls.Touch;
 using ObneRia.Droid.HelperClasses;
-using ObneRia.Droid.Resources;
-using Xamarin.RangeSlider.Droid;
 using Uri = Android.Net.Uri;
 
 namespace ObneRia.Droid.Views

@@ -23,7 +23,6 @@ using ObneRia.Droid.HelperClasses;
 using MvvmCross.Binding.Droid.Views;
 using System;
 using MvvmCross.Platform;
-using MvvmCross.Platform.Droid.Platform;
 
 namespace ObneRia.Droid.Views
 {

@@ -10,7 +10,6 @@ using Com.Braintreepayments.Api.Dropin;
 using Com.Braintreepayments.Api.Models;
 using Android.Content;
 using Android.Gms.Wallet;
-using ObneRia.Droid.Helpers;
 using Android.Views;
 using Android.Graphics;
 

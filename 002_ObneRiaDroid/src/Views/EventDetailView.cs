@@ -6,7 +6,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using ObneRia.Core.ViewModels;
 using ObneRia.Droid.HelperClasses;
-using ObneRia.Droid.Views.Adapters;
 using ObneRia.Core.ValueConverters;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using System.Collections.Generic;

@@ -2,10 +2,7 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
 using MvvmCross.Binding.Droid.BindingContext;
-using MvvmCross.Binding.Extensions;
-using MvvmCross.Platform.WeakSubscription;
 using ObneRia.Droid.HelperClasses;
-using ObneRia.Droid.Views.Search;
 using static Android.Support.V7.Widget.RecyclerView;
 
 namespace ObneRia.Droid.Views
@@ -15,7 +12,7 @@ namespace ObneRia.Droid.Views
     /// with the adapter's current ItemType.
     /// </summary>
     public class FeedItemAdapter
-        : MvvmCross.Binding.Droid.Views.MvxRecyclerAdapterExtended
+        : MvxRecyclerAdapterExtended
     {
         public MultiItemStyleConfig StyleConfig { get; set; }
         public ObneRia.Core.Models.FeedItemType ItemType { get; set; }

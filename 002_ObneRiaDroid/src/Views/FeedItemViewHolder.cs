@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Text;
-using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.Droid.BindingContext;
@@ -152,7 +151,7 @@ namespace ObneRia.Droid.Views
 
 				// Registered before set.Apply(), so the style properties are in place before the
 				// ItemDate, LinkId and description values arrive.
-				AddCustomizableUIObjects(customizableUIOnjects);
+				this.AddCustomizableUIObjects(customizableUIOnjects);
 
 				set.Bind(itemView)
 				.For("Click")

@@ -4,8 +4,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using MvvmCross.Binding.Droid.BindingContext;
 using ObneRia.Droid.HelperClasses;
-using ObneRia.Droid.Views.FeedTemplates;
-using ObneRia.Core.Enums;
 using Android.Widget;
 
 namespace ObneRia.Droid.Views

@@ -173,10 +173,10 @@ namespace ObneRia.Droid.Views
             set.Bind(adapter).For(a => a.ItemsSource).To(vm => vm.QuantityFilters);
             // A switch that is on means the delivery type is not filtered out, so its tickets stay
             // in the results.
-            set.Bind(MobileEntrySwitch).For("On").To(vm => vm.IsMobileEntryNotFiltered);
-            set.Bind(ETicketsSwitch).For("On").To(vm => vm.IsETicketsNotFiltered);
-            set.Bind(InstantDownloadSwitch).For("On").To(vm => vm.IsInstantDownloadNotFiltered);
-            set.Bind(LocalPickupSwitch).For("On").To(vm => vm.IsLocalPickupNotFiltered);
+            set.Bind(MobileEntrySwitch).For("Checked").To(vm => vm.IsMobileEntryNotFiltered);
+            set.Bind(ETicketsSwitch).For("Checked").To(vm => vm.IsETicketsNotFiltered);
+            set.Bind(InstantDownloadSwitch).For("Checked").To(vm => vm.IsInstantDownloadNotFiltered);
+            set.Bind(LocalPickupSwitch).For("Checked").To(vm => vm.IsLocalPickupNotFiltered);
             // The view exposes these properties so the binding can show or hide each delivery-type
             // row when the view model's availability changes.
             set.Bind(this).For(v => v.IsLocalPickupAvaliable).To(vm => vm.IsLocalPickupAvaliable);

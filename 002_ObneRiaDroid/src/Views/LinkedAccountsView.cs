@@ -4,20 +4,15 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Content;
 using Android.Runtime;
-using ObneRia.Droid.Resources.Layout;
 using MvvmCross.Binding.BindingContext;
-using ObneRia.Droid.Helpers;
 using ObneRia.Core.ViewModels;
-using ObneRia.Droid.CustomViews;
 using Xamarin.Facebook;
 using Xamarin.Facebook.Login;
 using Microsoft.AppCenter.Analytics;
 using Android.Widget;
-using ObneRia.Droid.Resources.Drawable;
 using Android.Graphics;
 using Android.Support.V4.Widget;
 using Android.Support.V4.Content;
-using ObneRia.Droid.Resources.Color;
 using Android.Views;
 using ObneRia.Core.Models;
 using MvvmCross.Core.ViewModels;
@@ -69,7 +64,7 @@ namespace ObneRia.Droid.Views
 	{
 		Button unLinkButton;
 		LinearLayout linkButton;
-		MvxImageViewExtended profilePicture;
+		MvxImageViewCustomizable profilePicture;
 		TextView profileEmail; 
 		TextView profileName; 
 		ICallbackManager facebookCallback;
@@ -83,7 +78,7 @@ namespace ObneRia.Droid.Views
 			var backButton = FindViewById<ImageButton>(Resource.Id.backButton);
 			unLinkButton = FindViewById<Button>(Resource.Id.unLinkButton);
 			linkButton = FindViewById<LinearLayout>(Resource.Id.facebookButton);
-			profilePicture = FindViewById<MvxImageViewExtended>(Resource.Id.profileImage);
+			profilePicture = FindViewById<MvxImageViewCustomizable>(Resource.Id.profileImage);
 			profileEmail = FindViewById<TextView>(Resource.Id.profileEmail);
 			profileName = FindViewById<TextView>(Resource.Id.profileName);
 

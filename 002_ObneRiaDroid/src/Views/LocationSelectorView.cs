@@ -18,12 +18,9 @@ using ObneRia.Core.Services;
 using Android.Content;
 using Android.Content.PM;
 using Com.Airbnb.Lottie;
-using Android.Views.Animations;
 using Android.Views.InputMethods;
 using Plugin.CurrentActivity;
 using MvvmCross;
-using Android.Support.V4.Content.Res;
-using MvvmCross.Binding.Extensions;
 
 namespace ObneRia.Droid.Views
 {
@@ -40,7 +37,7 @@ namespace ObneRia.Droid.Views
         private MvxRecyclerViewExtended locationRecyclerView;
         private Android.Widget.EditText SearchEditText;
         private UISearchBarCustomizable search_bar_toolbar;
-        private SearchView searchbar;
+        private Android.Support.V7.Widget.SearchView searchbar;
 
 
 

@@ -7,21 +7,15 @@ using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using MvvmCross.Platform.Core;
 using System;
-using ObneRia.Core.Interfaces;
 using MvvmCross.Droid.Support.V7.AppCompat;
-using Android.Support.V4.View;
 using Android.Graphics.Drawables;
 using ObneRia.Core;
-using ObneRia.Core.Managers;
 using Android.Text;
 using Android.Util;
-using Android.Text.Method;
 using Android.Graphics;
 using Android.Text.Style;
 using ObneRia.Core.ViewModels;
 using ObneRia.Core.HelperClasses;
-using ObneRia.Core.Enums;
-using ObneRia.Androids;
 
 namespace ObneRia.Droid.Views
 {
@@ -99,17 +93,17 @@ namespace ObneRia.Droid.Views
 
             var set = this.CreateBindingSet<LoginRegisterView, LoginRegisterViewModel>();
 
-            // These text bindings are one-way from the view model, so typing in the fields never
-            // updates EmailAddress or Password through this binding set.
+            // These text bindings are two-way, so typing in the fields updates EmailAddress and
+            // Password, and the view model's resets clear the fields.
             set.Bind(LoginEmailAddress)
                .For(s => s.Text)
                .To(ViewModel => ViewModel.EmailAddress)
-               .OneWay();
+               .TwoWay();
 
             set.Bind(Loginpassword)
                .For(s => s.Text)
                .To(ViewModel => ViewModel.Password)
-               .OneWay();
+               .TwoWay();
 
             set.Bind(emailAddressDetail)
                .For(s => s.Text)
@@ -192,12 +186,12 @@ namespace ObneRia.Droid.Views
             set.Bind(EmailAddress)
                .For(s => s.Text)
                .To(ViewModel => ViewModel.EmailAddress)
-               .OneWay();
+               .TwoWay();
 
             set.Bind(Password)
                .For(s => s.Text)
                .To(ViewModel => ViewModel.Password)
-               .OneWay();
+               .TwoWay();
 
             set.Bind(loginEmailAddressDetail)
                .For(s => s.Text)

@@ -9,8 +9,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 
-using ObneRia.Core.Globals;
-using ObneRia.Core.Helpers;
 using ObneRia.Core.ViewModels;
 
 namespace ObneRia.Droid.Views

@@ -15,8 +15,6 @@ using MvvmCross.Binding.Droid.Views;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using MvvmCross.Core.ViewModels;
 
-using ObneRia.Core.Globals;
-using ObneRia.Core.Helpers;
 using ObneRia.Core.ViewModels;
 
 namespace ObneRia.Droid.Views

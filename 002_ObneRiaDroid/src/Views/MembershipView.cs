@@ -17,9 +17,7 @@ using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 
 using ObneRia.Core.ViewModels;
-using Android.App.Admin;
 using Android.Gms.Wallet;
-using Com.Braintreepayments.Api.Interfaces;
 using Android.Graphics;
 using Com.Braintreepayments.Api.Dropin.Utils;
 using System.Threading.Tasks;

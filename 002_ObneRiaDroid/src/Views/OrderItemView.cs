@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.BindingContext;
-using ObneRia.Core.Interface;
 using ObneRia.Core.ViewModels;
 
 namespace ObneRia.Droid.Views

@@ -1,8 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.Graphics;
-using Android.Locations;
-using Android.Media;
 using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
@@ -10,7 +8,6 @@ using Android.Widget;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
-using ObneRia.Core.Analytics;
 using ObneRia.Core.ViewModels;
 
 namespace ObneRia.Droid.Views

@@ -7,12 +7,9 @@ using Android.Views;
 using Android.Widget;
 
 using MvvmCross.Droid.Views;
-using MvvmCross.Platform.WeakSubscription;
 using MvvmCross.Platform;
 using MvvmCross.Binding.BindingContext;
-using ObneRia.Droid.Views.CustomUI;
 using MvvmCross.Platform.Core;
-using ObneRia.Droid.Helper;
 using ObneRia.Core.ViewModels;
 
 namespace ObneRia.Droid.Views
@@ -28,7 +25,7 @@ namespace ObneRia.Droid.Views
         LabelCustomizable EventLocation;
         UIButtonCustomizable DirectionButton;
 
-        MvvmCross.Droid.Views.MvxImageViewCustomizable EventInfoImage;
+        MvxImageViewCustomizable EventInfoImage;
         ImageViewCustomizable CloseButton;
 
         Android.Widget.RelativeLayout EventFeedItem;
@@ -61,7 +58,7 @@ namespace ObneRia.Droid.Views
 
             this.EventFeedItem = this.View.FindViewById<Android.Widget.RelativeLayout>(Resource.Id.EventFeedItem);
             
-            this.EventInfoImage = this.View.FindViewById<MvvmCross.Droid.Views.MvxImageViewCustomizable>(Resource.Id.EventInfoImage);
+            this.EventInfoImage = this.View.FindViewById<MvxImageViewCustomizable>(Resource.Id.EventInfoImage);
             this.EventName = view.FindViewById<LabelCustomizable>(Resource.Id.feedEiventTitle);
             this.EventDate = this.View.FindViewById<LabelCustomizable>(Resource.Id.EventDate);
             this.EventLocation = this.View.FindViewById<LabelCustomizable>(Resource.Id.EventLocation);

@@ -2,12 +2,10 @@ using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Support.V4.Content;
-using Android.Support.V4.Graphics.Drawable;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Droid.Support.V7.RecyclerView;
-using ObneRia.Core.Models.items;
 using ObneRia.Core.ViewModels;
 using ObneRia.Droid.HelperClasses;
 

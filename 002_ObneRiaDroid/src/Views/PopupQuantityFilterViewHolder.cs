@@ -10,10 +10,7 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using MvvmCross.Binding.Droid.BindingContext;
 
-using ObneRia.Core.AppConstant;
-using ObneRia.Core.CommonModels;
 using ObneRia.Core.ViewModels;
-using ObneRia.Droid.CustomizableModels;
 using ObneRia.Droid.HelperClasses;
 
 

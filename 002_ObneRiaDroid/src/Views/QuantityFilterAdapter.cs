@@ -45,7 +45,7 @@ namespace ObneRia.Droid.Views
 
 
             this.DelayBind(() => {
-                AddCustomizableUIObjects(new System.Collections.Generic.List<CustomizableUIObject> {
+                this.AddCustomizableUIObjects(new System.Collections.Generic.List<CustomizableUIObject> {
                     new CustomizableUIObject(this, "QuantityFilter")
                 });
 

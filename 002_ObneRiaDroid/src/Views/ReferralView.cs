@@ -3,12 +3,10 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.Database;
-using Android.Database.Sqlite;
 using Android.OS;
 using Android.Widget;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Core.ViewModels;
-using ObneRia.Core.Resources;
 using ObneRia.Core.ViewModels;
 
 namespace ObneRia.Droid.Views

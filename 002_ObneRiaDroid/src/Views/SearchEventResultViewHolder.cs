@@ -6,7 +6,6 @@ using ObneRia.Core.ViewModels;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding;
 using System.Collections.Generic;
-using ObneRia.Droid.Customization;
 using ObneRia.Droid.HelperClasses;
 
 namespace ObneRia.Droid.Views

@@ -13,18 +13,13 @@ using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using Newtonsoft.Json;
-using ObneRia.Core.Content;
-using ObneRia.Core.DataModels;
 using ObneRia.Core.Models;
 using ObneRia.Core.ViewModels;
-using ObneRia.Droid.Adapters;
 using ObneRia.Droid.HelperClasses;
-using ObneRia.Droid.Services;
-using ObneRia.Droid.ViewControllers;
 
 namespace ObneRia.Droid.Views
 {
-    [MvxActivityPresentationExtended(
+    [MvxActivityPresentationAttributeExtended(
     EnterAnimation = Resource.Animation.slide_in_left,
     ExitAnimation = Resource.Animation.slide_out_left)]
     [Activity(Label = "SearchView", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]

@@ -12,15 +12,12 @@ using ObneRia.Core;
 using ObneRia.Core.ViewModels;
 using ObneRia.Core.HelperClasses;
 using ObneRia.Droid.HelperClasses;
-using IO.Branch.Referral;
 using Newtonsoft.Json.Linq;
 using Android.Webkit;
-using Android.Hardware;
 using Android.Runtime;
 using Android.Content.PM;
 using Android.Graphics;
 using MvvmCross.Droid.Support.V4;
-using ModernHttpClient;
 using System;
 using Com.Braintreepayments.Api;
 

@@ -3,18 +3,14 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Content;
 using Android.Support.V4.App;
-using ObneRia.Droid.Resources.Layout;
 using MvvmCross.Binding.BindingContext;
 using Android.Widget;
-using ObneRia.Droid.Resources.Drawable;
-using ObneRia.Droid.Helpers;
 using ObneRia.Core.ViewModels;
 using MvvmCross.Platform.IoC;
 using MvvmCross.Platform;
 using Android.Graphics;
 using Android.Views;
 using Android.Text;
-using MvvmCross.Droid.Support.V7.AppCompat.EventSource;
 
 namespace ObneRia.Droid.Views
 {
@@ -37,7 +33,7 @@ namespace ObneRia.Droid.Views
 
 			// No properties are bound; the empty set is applied only so the view follows the same
 			// binding pattern as the other screens.
-			var bindingSet = this.CreateBindingSet<SplashInitializationView, SplashInitializationViewModel>();
+			var bindingSet = this.CreateBindingSet<SplashInitializationView, SplashSetUpViewModel>();
 			bindingSet.Apply();
 		}
 	}

@@ -8,8 +8,6 @@ using Android.Runtime;
 using Android.Support.V4.Content;
 using Android.Support.V7.Widget;
 using Android.Graphics.Drawables;
-using Android.Support.Animation;
-using Android.Support.V4.Graphics.Drawable;
 
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using MvvmCross.Binding.Droid.BindingContext;

@@ -11,9 +11,7 @@ using Android.Widget;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
-using MvvmCross.Platform.WeakSubscription;
 using ObneRia.Core.ViewModels;
-using ObneRia.Droid.Adapters;
 using ObneRia.Droid.HelperClasses;
 
 namespace ObneRia.Droid.Views

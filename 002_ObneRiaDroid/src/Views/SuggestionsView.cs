@@ -13,7 +13,6 @@ using MvvmCross;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
-using MvvmCross.Platform.WeakSubscription;
 using ObneRia.Core.ViewModels;
 using ObneRia.Droid.HelperClasses;
 using MvvmCross.Core.ViewModels;

@@ -103,7 +103,7 @@ namespace ObneRia.Droid.Views
             // Bindings are set up once a data context exists. Both the price button and the whole
             // row fire the same select command.
             this.DelayBind(() => {
-                AddCustomizableUIObjects(new List<CustomizableUIObject> {
+                this.AddCustomizableUIObjects(new List<CustomizableUIObject> {
                     new CustomizableUIObject(this, "general_setting"),
                     new CustomizableUIObject(this.RowLabel, "section_label"),
                     new CustomizableUIObject(this.RowDescription, "rowdescription_label"),

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using Android.App;
 using Android.Graphics.Drawables;
-using ObneRia.Core.CommonModels;
-using ObneRia.Core.Models.items;
-using ObneRia.Core.Models.PopupFilters;
-using ObneRia.Core.AppConstant;
 using ObneRia.Core.ViewModels;
 using ObneRia.Droid.HelperClasses;
 
@@ -17,8 +13,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Binding.BindingContext;
-using ObneRia.Droid.CustomizableModels;
-using MvvmCross.Platform.WeakSubscription;
 using Android.Support.V4.Content;
 using MvvmCross.Core.ViewModels;
 

@@ -6,7 +6,6 @@ using Android.Widget;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
-using FenbeVio;
 using ObneRia.Core.ViewModels;
 
 namespace ObneRia.Droid.Views

@@ -9,13 +9,12 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using ObneRia.Core.ViewModels;
-using ObneRia.Droid.AttributeWrapper;
 using ObneRia.Droid.HelperClasses;
 using Android.Content;
 
 namespace ObneRia.Droid.Views
 {
-	[MvxActivityPresentationExtended(EnterAnimation = Resource.Animation.Righttoleft, ExitAnimation = Resource.Animation.Nothing)]
+	[MvxActivityPresentationAttributeExtended(EnterAnimation = Resource.Animation.Righttoleft, ExitAnimation = Resource.Animation.Nothing)]
 	[Activity(Label = "VerifyEmailView", ScreenOrientation = ScreenOrientation.Portrait)]
 	public class VerifyEmailView : MvxAppCompatActivityExtended
 	{

@@ -115,7 +115,17 @@ namespace Android.App
         public virtual void SetContentView(int layoutResID) => Window.SetContentView(LayoutInflater.Inflate(layoutResID, null));
         public virtual void SetContentView(View view) => Window.SetContentView(view);
 
-        public View FindViewById(int id) => Window.FindViewById(id);
+        // No layout files exist: a view the calling code casts, as in (SettingSelectorTab)FindViewById(id), is
+        // made as that type, as FindViewById<T> does; a lookup that only tests the type (is T) makes nothing.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public View FindViewById(int id)
+        {
+            var found = Window.FindViewById(id);
+            var type = found == null ? AndroidHost.CastTypeAtCaller(new System.Diagnostics.StackFrame(1), nameof(FindViewById)) : null;
+            return type == null || !typeof(View).IsAssignableFrom(type) ? found : (View)typeof(Window).GetMethods().First(m => m.Name == nameof(FindViewById) && m.IsGenericMethod)
+                .MakeGenericMethod(type).Invoke(Window, new object[] { id });
+        }
+
         public T FindViewById<T>(int id) where T : View => Window.FindViewById<T>(id);
 
         public virtual void Finish() => AndroidHost.Finish(this);

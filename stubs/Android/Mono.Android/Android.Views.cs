@@ -376,12 +376,28 @@ namespace Android.Views
             return null;
         }
 
+        // The view types being made on this thread: a view that, while it is being made, asks for a view of its own
+        // type gets itself (a layout cannot hold the view that inflates it; findViewById also finds the view it
+        // is called on).
+        [ThreadStatic] static HashSet<Type> making;
+
         internal override View FindViewByIdOrCreate(int id, Type type)
         {
             var found = FindViewById(id);
             if (found != null || id == 0 || id == -1)
                 return found;
-            var view = (View)CreateView(type, Context);
+            if (making != null && making.Contains(type) && type.IsInstanceOfType(this))
+                return this;
+            (making = making ?? new HashSet<Type>()).Add(type);
+            View view;
+            try
+            {
+                view = CreateView(type, Context);
+            }
+            finally
+            {
+                making.Remove(type);
+            }
             view.Id = id;
             AddView(view);
             return view;

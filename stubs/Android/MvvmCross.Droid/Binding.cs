@@ -399,7 +399,18 @@ namespace MvvmCross.Binding.BindingContext
             if (!TryReadSource(out var value, out _))
                 return;
             if (description.Converter != null)
-                value = description.Converter.Convert(value, target.TargetType, description.ConverterParameter, CultureInfo.CurrentUICulture);
+            {
+                // As in MvvmCross, a converter that throws is traced and the target gets its default value.
+                try
+                {
+                    value = description.Converter.Convert(value, target.TargetType, description.ConverterParameter, CultureInfo.CurrentUICulture);
+                }
+                catch (Exception exception)
+                {
+                    MvxBindingTrace.Trace(MvxTraceLevel.Error, "Problem seen during convert - {0}", exception.Message);
+                    value = null;
+                }
+            }
             AndroidStandIn.AndroidHost.RunOnUiThread(() =>
             {
                 if (!disposed)
@@ -705,9 +716,14 @@ namespace MvvmCross.Binding.Bindings.Target.Construction
                 factories.Add((typeof(TView), customName, target => creator((TView)target)));
         }
 
-        // Registered factories first, then the built-in kinds.
+        // Registered factories first, then the built-in kinds. A binding without For takes the view's default
+        // property, as in MvvmCross (a compound button's Checked, a button's Click, a text view's Text, an
+        // image view's ImageUrl).
         internal static IMvxTargetBinding Create(object target, string name)
         {
+            if (string.IsNullOrEmpty(name))
+                name = target is Android.Widget.CompoundButton ? "Checked" : target is Android.Widget.Button ? "Click"
+                    : target is Android.Widget.TextView ? "Text" : target is MvvmCross.Binding.Droid.Views.MvxImageView ? "ImageUrl" : name;
             lock (factories)
             {
                 var match = factories.LastOrDefault(f => f.Name == name && f.TargetType.IsInstanceOfType(target));

@@ -258,8 +258,11 @@ namespace MvvmCross.Droid.Views
 
         protected MvxSplashScreenActivity(int resourceId = NoContent) { this.resourceId = resourceId; }
 
+        // The setup runs as the splash is created, so it is done before anything its OnCreate starts answers;
+        // the first navigation waits for the splash to be resumed.
         protected override void OnCreate(Bundle bundle)
         {
+            Platform.MvxAndroidSetupSingleton.EnsureSingletonAvailable(this).InitializeFromSplashScreen(this);
             base.OnCreate(bundle);
             if (resourceId != NoContent)
                 SetContentView(resourceId);
