@@ -195,7 +195,7 @@ namespace ObneRia.Droid
             try
             {
                 var viewDispatcher = Mvx.Resolve<IMvxViewDispatcher>();
-                var instance = Activator.CreateInstance(page);
+                var instance = Mvx.IocConstruct(page);
                 var miVM = instance as IMvxViewModelExtended;
                 MvxViewModelInstanceRequest request;
                 if (miVM.ViewModelParameterType != null)

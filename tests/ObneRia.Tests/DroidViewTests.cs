@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Android.Views;
 using Android.Widget;
 using AndroidStandIn;
+using Microsoft.AppCenter.Push;
 using MvvmCross.Core.Navigation;
 using MvvmCross.Core.Views;
 using MvvmCross.Platform;
@@ -89,6 +90,36 @@ namespace ObneRia.Tests
             Assert.NotNull(Screen<AddressView>());
             Assert.True(AndroidHost.WaitUntil(() => AndroidHost.Describe().Contains("\"Texas\"")), AndroidHost.Describe());
             Assert.Contains("\"1 Main St\"", AndroidHost.Describe());
+        }
+
+        [Fact]
+        public void APushOpensAPageWhoseViewModelTakesServices()
+        {
+            AndroidHost.Launch(typeof(ObneRia.Droid.Resource));
+            Assert.True(AndroidHost.WaitUntil(() => AndroidHost.CurrentActivity is SplashIntroScreen || AndroidHost.CurrentActivity is MainFeedCustomizableView), AndroidHost.Describe());
+
+            AndroidHost.Invoke(() => Push.Deliver(new PushNotificationReceivedEventArgs { CustomData = { ["page"] = "ReferralViewModel" } }));
+
+            Assert.IsType<ReferralViewModel>(((IMvxView)Screen<ReferralView>()).ViewModel);
+        }
+
+        [Fact]
+        public async Task TypingASearchShowsPerformerVenueAndEventRows()
+        {
+            AndroidHost.Launch(typeof(ObneRia.Droid.Resource));
+            Assert.True(AndroidHost.WaitUntil(() => AndroidHost.CurrentActivity is SplashIntroScreen || AndroidHost.CurrentActivity is MainFeedCustomizableView), AndroidHost.Describe());
+            // What the feed's search bar does.
+            await Mvx.Resolve<IMvxNavigationService>().Navigate(typeof(SuggestionsViewModel));
+            Assert.NotNull(Screen<SuggestionsView>());
+
+            AndroidHost.EnterText("search_src_text", "Austin");
+
+            // The first event row is the one with the header, the next ones are plain rows.
+            Assert.True(AndroidHost.WaitUntil(() => AndroidHost.Describe().Contains("(layout search_textv1)")), AndroidHost.Describe());
+            var screen = AndroidHost.Describe();
+            Assert.Contains("\"Austin Armadillos\"", screen);
+            Assert.Contains("\"Riverside Arena\"", screen);
+            Assert.True(screen.IndexOf("(layout search_textv1_header)") < screen.IndexOf("(layout search_textv1)"), screen);
         }
     }
 }

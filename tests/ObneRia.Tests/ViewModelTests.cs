@@ -262,6 +262,16 @@ namespace ObneRia.Tests
         }
 
         [Fact]
+        public void OrderShowsTheEventsTimeOfDay()
+        {
+            var order = Mvx.IocConstruct<OrderItemViewModel>();
+            order.Prepare(new Order { eventDate = new DateTime(2027, 2, 12, 20, 0, 0), venueName = "Riverside Arena" });
+
+            Assert.Equal("8:00 PM", order.EventTime);
+            Assert.Equal("8:00 PM - Riverside Arena", order.EventTimeAndLocation);
+        }
+
+        [Fact]
         public async Task LoginRegisterHandsItsCloseTypeBackToTheCaller()
         {
             var result = Navigation.Navigate<LoginRegisterViewModel, bool, RegisterAndLoginCloseType>(true);

@@ -9,7 +9,7 @@ namespace ObneRia.Core.ViewModels
         Event,
         EventWithHeader,
         // The names the Droid suggestion adapters and view holders use.
-        EventGrid,
+        EventGrid = Event,
         Performer = Performers,
         Artist = Performers,
         Venue = Venues

@@ -204,8 +204,6 @@ namespace ObneRia.Core.ViewModels
         {
             get
             {
-                // Uses .Date, which drops the time, so the formatted times below always read
-                // "12:00 AM".
                 return currentOrder.eventDate.Date.Day.ToString();
             }
         }
@@ -229,7 +227,7 @@ namespace ObneRia.Core.ViewModels
         {
             get
             {
-                return string.Format("{0} - {1}", currentOrder.eventDate.Date.ToString("h:mm tt"), currentOrder.venueName);
+                return string.Format("{0} - {1}", currentOrder.eventDate.ToString("h:mm tt"), currentOrder.venueName);
             }
         }
 
@@ -237,7 +235,7 @@ namespace ObneRia.Core.ViewModels
         {
             get
             {
-                return currentOrder.eventDate.Date.ToString("h:mm tt");
+                return currentOrder.eventDate.ToString("h:mm tt");
             }
         }
 

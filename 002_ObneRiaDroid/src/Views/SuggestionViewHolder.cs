@@ -82,7 +82,7 @@ namespace ObneRia.Droid.Views
                 if (FeedTypeName != null)
                 {
                     uiObjects.Add(new CustomizableUIObject(FeedTypeName, "title_label"));
-                    if (Type == SuggestionViewModelType.Event)
+                    if (Type == SuggestionViewModelType.EventWithHeader)
                     {
                         FeedTypeName.Text = "Events";
                     }

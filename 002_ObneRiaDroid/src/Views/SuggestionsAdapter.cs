@@ -97,7 +97,7 @@ namespace ObneRia.Droid.Views
 
             switch (type)
             {
-                case SuggestionViewModelType.Event:
+                case SuggestionViewModelType.EventWithHeader:
                     itemStyleConfig = suggestionsView.EventStyleConfig;
                     // Event rows add one spacing gap; performer and venue rows add two, and event
                     // grids add none.
@@ -148,7 +148,7 @@ namespace ObneRia.Droid.Views
         {
             switch (customViewType)
             {
-                case SuggestionViewModelType.Event:
+                case SuggestionViewModelType.EventWithHeader:
                     return suggestionsView.EventStyleConfig;
                 case SuggestionViewModelType.EventGrid:
                     return suggestionsView.EventStyleConfig;
@@ -166,7 +166,7 @@ namespace ObneRia.Droid.Views
             SuggestionItemStyleConfig styleConfig;
             switch (viewType)
             {
-                case SuggestionViewModelType.Event:
+                case SuggestionViewModelType.EventWithHeader:
                     return 2131493030;
                 case SuggestionViewModelType.EventGrid:
                     return 2131493029;
