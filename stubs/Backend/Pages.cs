@@ -11,9 +11,11 @@
 //   {"cmd":"noTickets"}
 //   {"cmd":"noEvent"}
 //   {"cmd":"noMap"}
-// /checkout?ticketGroupId=5001&quantity=2 (the page sends initialize "ready" or debug, and its form's answer
-// sends finish with the order it placed; the sign-in steps are not rebuilt, so those are only pasted):
-//   {"cmd":"initialize","status":"ready"}   (the app also knows "requireLogIn" and "readySkipLoggedIn")
+// /checkout?ticketGroupId=5001&quantity=2 (once the app has run its bootstrap script, the page sends initialize:
+// "ready" when that script gives it the user's sign-in (window.appLogin.email, a logged-in user with login
+// required), else "readySkipLoggedIn" (a guest checkout); or debug; its form's answer sends finish with the
+// order it placed; the sign-in steps are not rebuilt, so those are only pasted):
+//   {"cmd":"initialize","status":"readySkipLoggedIn"}   (or "ready"; the app also knows "requireLogIn")
 //   {"cmd":"loggingin"}
 //   {"cmd":"loginStatus","status":"success"}   (or "recaptcha", "fail")
 //   {"cmd":"iframe_message","data":"{\"url\":\"/checkout\",\"samlResponse\":\"\"}","urlFrom":"/checkout"}
@@ -105,7 +107,9 @@ sealed partial class Api
                            $"<p>Section {WebUtility.HtmlEncode(tg.TgUserSec)}, row {WebUtility.HtmlEncode(tg.TgUserRow)}: {count} x {Money(tg.TgPrice)} = {Money(tg.TgPrice * count)}</p>\n" +
                            $"<form method=\"post\" action=\"/checkout\"><input type=\"hidden\" name=\"ticketGroupId\" value=\"{tg.TgID}\">" +
                            $"<input type=\"hidden\" name=\"quantity\" value=\"{count}\"><button type=\"submit\">Place order</button></form>";
-                return Page("Checkout", body, new JsonObject { ["cmd"] = "initialize", ["status"] = "ready" });
+                var initialize = "<script>var wait = setInterval(function () { if (!window.appLogin || !window.android) return; clearInterval(wait); " +
+                                 "android.postMessage(JSON.stringify({ cmd: 'initialize', status: window.appLogin.email ? 'ready' : 'readySkipLoggedIn' })); }, 100);</script>";
+                return Page("Checkout", body + "\n" + initialize);
             }
         });
 

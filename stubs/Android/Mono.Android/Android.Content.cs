@@ -232,13 +232,14 @@ namespace Android.Content.Res
         public static ColorStateList ValueOf(Graphics.Color color) => new ColorStateList(color.ToArgb());
     }
 
-    // Attributes come from layout files; there are none, so every value is its default.
+    // Attributes come from layout files; there are none, so every value is its default, except that a
+    // drawable attribute reads as a plain drawable (the layouts give each view that asks for one its image).
     public class TypedArray : Java.Lang.Object
     {
         public string GetString(int index) => null;
         public bool GetBoolean(int index, bool defValue) => defValue;
         public int GetInt(int index, int defValue) => defValue;
-        public Graphics.Drawables.Drawable GetDrawable(int index) => null;
+        public Graphics.Drawables.Drawable GetDrawable(int index) => new Graphics.Drawables.Drawable();
         public void Recycle() { }
     }
 }

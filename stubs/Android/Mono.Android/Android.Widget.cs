@@ -398,7 +398,8 @@ namespace Android.Widget
         protected ImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Drawable Drawable { get; private set; }
-        public ColorStateList ImageTintList { get; set; }
+        // A layout's android:tint; black until the app sets one.
+        public ColorStateList ImageTintList { get; set; } = ColorStateList.ValueOf(Color.Black);
         public bool CropToPadding { get; set; }
         internal Color? ColorFilter { get; private set; }
         internal PorterDuff.Mode ImageTintMode { get; set; }
