@@ -1,7 +1,9 @@
 // Stands in for Android's compiled resource table: an id's name comes from the app's Resource class
 // (its nested classes String, Color, Dimension, Id, Layout, ...), the value from the app's
-// Resources/values/*.xml (<string>, <color>, <dimen>, <integer>, <bool>), references (@color/x) followed.
+// Resources/values/*.xml (<string>, <color>, <dimen>, <integer>, <bool>), references (@color/x) followed;
+// the ids a layout declares from Resources/layout/<name>.xml where the app ships that file.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -19,6 +21,8 @@ namespace AndroidStandIn
         readonly Dictionary<string, Dictionary<int, string>> names = new Dictionary<string, Dictionary<int, string>>();
         readonly Dictionary<string, Dictionary<string, int>> ids = new Dictionary<string, Dictionary<string, int>>();
         readonly Dictionary<string, string> values = new Dictionary<string, string>();
+        readonly ConcurrentDictionary<int, ISet<int>> layoutIds = new ConcurrentDictionary<int, ISet<int>>();
+        readonly string layoutDirectory;
 
         ResourceValues() { }
 
@@ -37,6 +41,7 @@ namespace AndroidStandIn
                         byId[id] = field.Name;
                 }
             }
+            layoutDirectory = Path.Combine(valuesDirectory, "..", "layout");
             if (!Directory.Exists(valuesDirectory))
                 return;
             foreach (var file in Directory.GetFiles(valuesDirectory, "*.xml"))
@@ -84,6 +89,17 @@ namespace AndroidStandIn
             }
             return kind == "string" ? value.Replace("\\'", "'").Replace("\\n", "\n") : value;
         }
+
+        // The ids (android:id="@+id/x") the layout's file declares, or null when the layout has no file.
+        public ISet<int> LayoutIds(int layoutId) => layoutIds.GetOrAdd(layoutId, id =>
+        {
+            var file = Path.Combine(layoutDirectory ?? "", Name("layout", id) + ".xml");
+            if (layoutDirectory == null || Name("layout", id) == null || !File.Exists(file))
+                return null;
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            return new HashSet<int>(XDocument.Load(file).Root.DescendantsAndSelf().Select(e => (string)e.Attribute(android + "id"))
+                .Where(v => v != null).Select(v => Identifier("id", v.Substring(v.IndexOf('/') + 1))));
+        });
 
         public int GetColor(int id) => Android.Graphics.Color.ParseColor(Get("color", id)).ToArgb();
 

@@ -120,6 +120,8 @@ namespace ObneRia.Tests
             Assert.Contains("\"Austin Armadillos\"", screen);
             Assert.Contains("\"Riverside Arena\"", screen);
             Assert.True(screen.IndexOf("(layout search_textv1_header)") < screen.IndexOf("(layout search_textv1)"), screen);
+            // An event row's layout has no nested list, so the row shows its event.
+            Assert.True(AndroidHost.WaitUntil(() => AndroidHost.Describe().Contains("#feed_item_name \"The Midnight Owls\"")), AndroidHost.Describe());
         }
     }
 }

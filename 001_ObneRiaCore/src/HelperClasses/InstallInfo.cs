@@ -9,19 +9,7 @@ namespace ObneRia.Core.HelperClasses
     /// </summary>
     public static class InstallInfo
     {
-        static IBackendCredentialRepository credentialRepository;
-
-        static IBackendCredentialRepository CredentialRepository
-        {
-            get
-            {
-                if (credentialRepository == null)
-                {
-                    credentialRepository = Mvx.Resolve<IBackendCredentialRepository>();
-                }
-                return credentialRepository;
-            }
-        }
+        static IBackendCredentialRepository CredentialRepository => Mvx.Resolve<IBackendCredentialRepository>();
 
         public static string Source
         {

@@ -12,19 +12,7 @@ namespace ObneRia.Core.HelperClasses
     /// </summary>
     public static class MobileLocationInfo
     {
-        static IBackendCredentialRepository credentialRepository;
-
-        static IBackendCredentialRepository CredentialRepository
-        {
-            get
-            {
-                if (credentialRepository == null)
-                {
-                    credentialRepository = Mvx.Resolve<IBackendCredentialRepository>();
-                }
-                return credentialRepository;
-            }
-        }
+        static IBackendCredentialRepository CredentialRepository => Mvx.Resolve<IBackendCredentialRepository>();
 
         /// <summary>
         /// The last device fix; null until one arrives.

@@ -11,19 +11,7 @@ namespace ObneRia.Core.HelperClasses
     /// </summary>
     public static class PushInfo
     {
-        static IBackendCredentialRepository credentialRepository;
-
-        static IBackendCredentialRepository CredentialRepository
-        {
-            get
-            {
-                if (credentialRepository == null)
-                {
-                    credentialRepository = Mvx.Resolve<IBackendCredentialRepository>();
-                }
-                return credentialRepository;
-            }
-        }
+        static IBackendCredentialRepository CredentialRepository => Mvx.Resolve<IBackendCredentialRepository>();
 
         /// <summary>
         /// Set by the push service once the id has been registered, or when there is none.

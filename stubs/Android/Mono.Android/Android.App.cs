@@ -115,7 +115,7 @@ namespace Android.App
         public virtual void SetContentView(int layoutResID) => Window.SetContentView(LayoutInflater.Inflate(layoutResID, null));
         public virtual void SetContentView(View view) => Window.SetContentView(view);
 
-        // No layout files exist: a view the calling code casts, as in (SettingSelectorTab)FindViewById(id), is
+        // Layouts are not inflated: a view the calling code casts, as in (SettingSelectorTab)FindViewById(id), is
         // made as that type, as FindViewById<T> does; a lookup that only tests the type (is T) makes nothing.
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public View FindViewById(int id)

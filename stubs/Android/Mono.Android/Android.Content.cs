@@ -232,7 +232,7 @@ namespace Android.Content.Res
         public static ColorStateList ValueOf(Graphics.Color color) => new ColorStateList(color.ToArgb());
     }
 
-    // Attributes come from layout files; there are none, so every value is its default, except that a
+    // Attributes come from layout files, which are not inflated, so every value is its default, except that a
     // drawable attribute reads as a plain drawable (the layouts give each view that asks for one its image).
     public class TypedArray : Java.Lang.Object
     {

@@ -1,9 +1,10 @@
 // Stands in for Mono.Android's Android.Views: View, ViewGroup, LayoutInflater, Window and the enums,
 // events and listener interfaces the code uses. Views are plain objects that keep their state and raise
 // their events when acted on (PerformClick, RequestFocus, ...); nothing is drawn or measured.
-// No layout files exist: LayoutInflater.Inflate returns an empty group, and a group asked with
+// Layouts are not inflated: LayoutInflater.Inflate returns an empty group, and a group asked with
 // FindViewById<T> for an id it does not hold makes a T (constructor (Context) or (Context, IAttributeSet)),
-// keeps it as its child and returns it from then on.
+// keeps it as its child and returns it from then on; where the app ships a layout's file
+// (Resources/layout/<name>.xml), its group makes only the ids that file declares.
 // Because a view made that way cannot know which kind of parent a layout file would have put it in, its
 // default LayoutParams is an AppBarLayout.LayoutParams, and in this stand-in FrameLayout.LayoutParams <-
 // LinearLayout.LayoutParams <- AppBarLayout.LayoutParams, so the casts the code makes to its parent's

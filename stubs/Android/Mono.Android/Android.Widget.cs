@@ -80,11 +80,15 @@ namespace Android.Widget
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
-    // The group LayoutInflater gives for a layout file; it remembers which layout it stands for.
+    // The group LayoutInflater gives for a layout file; it remembers which layout it stands for. Where the
+    // app ships that layout's file, only the ids the file declares are made on lookup; others are not found.
     internal sealed class InflatedLayout : FrameLayout
     {
         public InflatedLayout(Context context, int layoutId) : base(context) { LayoutId = layoutId; }
         public int LayoutId { get; }
+
+        internal override View FindViewByIdOrCreate(int id, Type type)
+            => AndroidHost.Values?.LayoutIds(LayoutId)?.Contains(id) == false ? FindViewById(id) : base.FindViewByIdOrCreate(id, type);
 
         internal override void DescribeState(StringBuilder text)
         {

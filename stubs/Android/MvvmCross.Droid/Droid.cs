@@ -1,5 +1,5 @@
 // Stands in for MvvmCross 5 on Android (MvvmCross.Droid, .Binding.Droid, .Droid.Support.V7.AppCompat,
-// .Droid.Support.V4, .Droid.Views.Fragments): Android binding contexts and BindingInflate, MvxActivity /
+// .Droid.Support.V4, .Droid.Views.Fragments): Android binding contexts and BindingInflate,
 // MvxAppCompatActivity with ViewModel and DataContext and the view model lifecycle calls, dialog fragments,
 // the splash screen that runs Setup and the app start, the view presenter that finds a view model's view
 // by name and shows it, MvxImageView and MvxSwipeRefreshLayout.
@@ -122,7 +122,7 @@ namespace MvvmCross.Droid.Views
     {
     }
 
-    // What MvxActivity and MvxAppCompatActivity share: the binding context, the view model from the
+    // What MvxAppCompatActivity (and so the splash screen) uses: the binding context, the view model from the
     // launching request (or made for the view's type) and the view model lifecycle calls.
     internal static class MvxActivityLifecycle
     {
@@ -188,58 +188,6 @@ namespace MvvmCross.Droid.Views
         }
     }
 
-    public class MvxActivity : Activity, IMvxAndroidView
-    {
-        public MvxActivity() { BindingContext = MvxActivityLifecycle.NewBindingContext(this); }
-        protected MvxActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { BindingContext = MvxActivityLifecycle.NewBindingContext(this); }
-
-        public IMvxAndroidBindingContext BindingContext { get; set; }
-
-        IMvxBindingContext IMvxBindingContextOwner.BindingContext
-        {
-            get => BindingContext;
-            set => BindingContext = (IMvxAndroidBindingContext)value;
-        }
-
-        public object DataContext
-        {
-            get => BindingContext.DataContext;
-            set => BindingContext.DataContext = value;
-        }
-
-        public IMvxViewModel ViewModel
-        {
-            get => DataContext as IMvxViewModel;
-            set
-            {
-                DataContext = value;
-                OnViewModelSet();
-            }
-        }
-
-        protected virtual void OnViewModelSet() { }
-
-        public override void SetContentView(int layoutResID) => SetContentView(this.BindingInflate(layoutResID, null));
-
-        protected override void OnCreate(Bundle bundle)
-        {
-            base.OnCreate(bundle);
-            MvxActivityLifecycle.Create(this, this);
-        }
-
-        protected override void OnStart() { base.OnStart(); ViewModel?.ViewAppearing(); }
-        protected override void OnResume() { base.OnResume(); ViewModel?.ViewAppeared(); }
-        protected override void OnPause() { ViewModel?.ViewDisappearing(); base.OnPause(); }
-        protected override void OnStop() { ViewModel?.ViewDisappeared(); base.OnStop(); }
-
-        protected override void OnDestroy()
-        {
-            ViewModel?.ViewDestroy();
-            BindingContext.ClearAllBindings();
-            base.OnDestroy();
-        }
-    }
-
     public static class MvxFragmentExtensions
     {
         public static View BindingInflate(this MvxDialogFragment fragment, int resourceId, ViewGroup viewGroup)
@@ -250,7 +198,7 @@ namespace MvvmCross.Droid.Views
     // setup is done and the splash is still in front, it starts the app (IMvxAppStart). The setup's
     // completion comes back on the main thread after the splash has resumed, as from MvvmCross's
     // background setup.
-    public abstract class MvxSplashScreenActivity : MvxActivity
+    public abstract class MvxSplashScreenActivity : Support.V7.AppCompat.MvxAppCompatActivity
     {
         protected const int NoContent = 0;
         readonly int resourceId;
