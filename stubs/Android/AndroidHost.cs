@@ -207,34 +207,6 @@ namespace AndroidStandIn
             });
         }
 
-        // The type the code at frame casts the result of its call to the named method to (castclass right
-        // after the call), or null when it does not cast it.
-        internal static Type CastTypeAtCaller(System.Diagnostics.StackFrame frame, string calledName)
-        {
-            var method = frame.GetMethod();
-            var il = method?.GetMethodBody()?.GetILAsByteArray();
-            var offset = frame.GetILOffset();
-            if (il == null || offset < 0)
-                return null;
-            var typeArgs = method.DeclaringType?.IsGenericType == true ? method.DeclaringType.GetGenericArguments() : null;
-            var methodArgs = method.IsGenericMethod ? method.GetGenericArguments() : null;
-            // The frame's offset is where its statement starts; the first call of that name from there is the one.
-            for (int at = offset; at <= offset + 64 && at + 10 <= il.Length; at++)
-            {
-                if (il[at] != 0x28 && il[at] != 0x6F)
-                    continue;
-                try
-                {
-                    if (method.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1), typeArgs, methodArgs)?.Name == calledName)
-                        return il[at + 5] == 0x74 ? method.Module.ResolveType(BitConverter.ToInt32(il, at + 6), typeArgs, methodArgs) : null;
-                }
-                catch (ArgumentException)
-                {
-                }
-            }
-            return null;
-        }
-
         // Android makes app components through their JNI constructor when they have no default one.
         internal static object Create(Type type)
         {

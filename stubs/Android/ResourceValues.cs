@@ -1,7 +1,7 @@
 // Stands in for Android's compiled resource table: an id's name comes from the app's Resource class
 // (its nested classes String, Color, Dimension, Id, Layout, ...), the value from the app's
 // Resources/values/*.xml (<string>, <color>, <dimen>, <integer>, <bool>), references (@color/x) followed;
-// the ids a layout declares from Resources/layout/<name>.xml where the app ships that file.
+// the ids a layout declares, with their element tags, from Resources/layout/<name>.xml where the app ships that file.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ namespace AndroidStandIn
         readonly Dictionary<string, Dictionary<int, string>> names = new Dictionary<string, Dictionary<int, string>>();
         readonly Dictionary<string, Dictionary<string, int>> ids = new Dictionary<string, Dictionary<string, int>>();
         readonly Dictionary<string, string> values = new Dictionary<string, string>();
-        readonly ConcurrentDictionary<int, ISet<int>> layoutIds = new ConcurrentDictionary<int, ISet<int>>();
+        readonly ConcurrentDictionary<int, IDictionary<int, string>> layoutIds = new ConcurrentDictionary<int, IDictionary<int, string>>();
         readonly string layoutDirectory;
 
         ResourceValues() { }
@@ -90,15 +90,21 @@ namespace AndroidStandIn
             return kind == "string" ? value.Replace("\\'", "'").Replace("\\n", "\n") : value;
         }
 
-        // The ids (android:id="@+id/x") the layout's file declares, or null when the layout has no file.
-        public ISet<int> LayoutIds(int layoutId) => layoutIds.GetOrAdd(layoutId, id =>
+        // The ids (android:id="@+id/x") the layout's file declares, each with its element's tag, or null when the
+        // layout has no file.
+        public IDictionary<int, string> LayoutIds(int layoutId) => layoutIds.GetOrAdd(layoutId, id =>
         {
             var file = Path.Combine(layoutDirectory ?? "", Name("layout", id) + ".xml");
             if (layoutDirectory == null || Name("layout", id) == null || !File.Exists(file))
                 return null;
             XNamespace android = "http://schemas.android.com/apk/res/android";
-            return new HashSet<int>(XDocument.Load(file).Root.DescendantsAndSelf().Select(e => (string)e.Attribute(android + "id"))
-                .Where(v => v != null).Select(v => Identifier("id", v.Substring(v.IndexOf('/') + 1))));
+            var declared = new Dictionary<int, string>();
+            foreach (var element in XDocument.Load(file).Root.DescendantsAndSelf().Where(e => e.Attribute(android + "id") != null))
+            {
+                var value = (string)element.Attribute(android + "id");
+                declared[Identifier("id", value.Substring(value.IndexOf('/') + 1))] = element.Name.LocalName;
+            }
+            return declared;
         });
 
         public int GetColor(int id) => Android.Graphics.Color.ParseColor(Get("color", id)).ToArgb();

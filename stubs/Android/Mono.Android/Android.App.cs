@@ -115,15 +115,13 @@ namespace Android.App
         public virtual void SetContentView(int layoutResID) => Window.SetContentView(LayoutInflater.Inflate(layoutResID, null));
         public virtual void SetContentView(View view) => Window.SetContentView(view);
 
-        // Layouts are not inflated: a view the calling code casts, as in (SettingSelectorTab)FindViewById(id), is
-        // made as that type, as FindViewById<T> does; a lookup that only tests the type (is T) makes nothing.
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        // Layouts are not inflated: where the content's layout file declares id, the view is made as the type its
+        // tag names, as FindViewById<T> does; any other id not yet made is not found.
         public View FindViewById(int id)
         {
-            var found = Window.FindViewById(id);
-            var type = found == null ? AndroidHost.CastTypeAtCaller(new System.Diagnostics.StackFrame(1), nameof(FindViewById)) : null;
-            return type == null || !typeof(View).IsAssignableFrom(type) ? found : (View)typeof(Window).GetMethods().First(m => m.Name == nameof(FindViewById) && m.IsGenericMethod)
-                .MakeGenericMethod(type).Invoke(Window, new object[] { id });
+            var layout = Window.Content.GetChildAt(0) as Android.Widget.InflatedLayout;
+            var type = layout?.DeclaredType(id);
+            return type == null ? Window.FindViewById(id) : layout.FindViewByIdOrCreate(id, type);
         }
 
         public T FindViewById<T>(int id) where T : View => Window.FindViewById<T>(id);

@@ -4,7 +4,8 @@
 // Layouts are not inflated: LayoutInflater.Inflate returns an empty group, and a group asked with
 // FindViewById<T> for an id it does not hold makes a T (constructor (Context) or (Context, IAttributeSet)),
 // keeps it as its child and returns it from then on; where the app ships a layout's file
-// (Resources/layout/<name>.xml), its group makes only the ids that file declares.
+// (Resources/layout/<name>.xml), its group makes only the ids that file declares, and an activity's untyped
+// FindViewById makes such an id as the type the file's tag names.
 // Because a view made that way cannot know which kind of parent a layout file would have put it in, its
 // default LayoutParams is an AppBarLayout.LayoutParams, and in this stand-in FrameLayout.LayoutParams <-
 // LinearLayout.LayoutParams <- AppBarLayout.LayoutParams, so the casts the code makes to its parent's

@@ -88,7 +88,18 @@ namespace Android.Widget
         public int LayoutId { get; }
 
         internal override View FindViewByIdOrCreate(int id, Type type)
-            => AndroidHost.Values?.LayoutIds(LayoutId)?.Contains(id) == false ? FindViewById(id) : base.FindViewByIdOrCreate(id, type);
+            => AndroidHost.Values?.LayoutIds(LayoutId)?.ContainsKey(id) == false ? FindViewById(id) : base.FindViewByIdOrCreate(id, type);
+
+        // The type the layout's file declares id as: its tag is a full type name, or a name in Android.Widget or
+        // Android.Views; null when the file does not declare id or the layout has no file.
+        internal Type DeclaredType(int id)
+        {
+            string tag = null;
+            if (AndroidHost.Values?.LayoutIds(LayoutId)?.TryGetValue(id, out tag) != true)
+                return null;
+            return new[] { tag, "Android.Widget." + tag, "Android.Views." + tag }
+                .SelectMany(name => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name))).FirstOrDefault(t => t != null);
+        }
 
         internal override void DescribeState(StringBuilder text)
         {
