@@ -231,6 +231,7 @@ namespace ObneRia.Droid
             public const int back_button = 0x7f0902ef;
             public const int backbutton = 0x7f0902f0;
             public const int background_wrapper_view = 0x7f0902f1;
+            public const int blog_webview_web_view = 0x7f0903e3;
             public const int btnClose = 0x7f0902f2;
             public const int btnContinue = 0x7f0902f3;
             public const int btnCopy = 0x7f0902f4;
@@ -484,6 +485,7 @@ namespace ObneRia.Droid
         {
             public const int AddressView = address_view;
             public const int BasicInfoView = basicinfo_view;
+            public const int BlogView = 0x7f0c00df;
             public const int EventsDetailView = 0x7f0c00be;
             public const int Fb_Linked_Account_Information_View = 0x7f0c00bf;
             public const int FiltersView = filters_view;

@@ -217,18 +217,20 @@ sealed partial class Api
         {
             return Fail(404, "ADDRESS_NOT_FOUND", "The user has no address with this id");
         }
-        var address = (JsonObject)c.Body.DeepClone();
-        u.Addresses.Remove(old);
-        return SaveAddress(u, address);
+        return SaveAddress(u, (JsonObject)c.Body.DeepClone(), old);
     });
 
-    /// <summary>An address needs a first line, a city and a country; only one address is the billing or shipping default.</summary>
-    IResult SaveAddress(UserRecord u, JsonObject address)
+    /// <summary>
+    /// An address needs a first line, a city and a country; only one address is the billing or shipping default.
+    /// The address it replaces goes only once the new one is accepted.
+    /// </summary>
+    IResult SaveAddress(UserRecord u, JsonObject address, JsonObject replaced = null)
     {
         if (string.IsNullOrWhiteSpace(S(address, "address1")) || string.IsNullOrWhiteSpace(S(address, "city")) || O(address, "country") == null)
         {
             return Fail(400, "INVALID_ADDRESS", "Address line 1, city and country are required");
         }
+        u.Addresses.Remove(replaced);
         address["websiteCustomerAccountId"] = u.Id;
         foreach (var flag in new[] { "isBillingDefault", "isShippingDefault" })
         {

@@ -140,21 +140,35 @@ sealed partial class Api
             })));
     }
 
-    /// <summary>The upcoming events under the category path, as feed items.</summary>
-    IResult GetFeedItems(Call c)
+    /// <summary>
+    /// The feed's event items: upcoming events under the category path, nearest to the location first (soonest first
+    /// when there is none; the app sends latitude and longitude 0 for none), as feed items.
+    /// </summary>
+    JsonArray FeedEvents(string category, JsonObject location)
     {
-        var path = S(c.Body, "path") ?? "";
-        return Ok(Array(catalog.Upcoming.Where(e => e.Category.StartsWith(path, StringComparison.OrdinalIgnoreCase)).Select(e =>
+        var lat = D(location, "latitude") ?? 0;
+        var lon = D(location, "longitude") ?? 0;
+        var events = catalog.Upcoming.Where(e => e.Category.StartsWith(category ?? "", StringComparison.OrdinalIgnoreCase));
+        if (lat != 0 || lon != 0)
+        {
+            events = events.OrderBy(e => Catalog.Km(lat, lon, catalog.Venue(e.VenueId).Latitude, catalog.Venue(e.VenueId).Longitude));
+        }
+        return Array(events.Select(e =>
         {
             var venue = catalog.Venue(e.VenueId);
+            var city = catalog.City(venue.CityId);
             return (JsonNode)new JsonObject
             {
-                ["imageUrl"] = catalog.Performer(e.PerformerIds[0]).Image, ["description"] = $"{venue.Name}, {catalog.City(venue.CityId).Name}",
+                ["imageUrl"] = catalog.Performer(e.PerformerIds[0]).Image,
+                ["description"] = $"{venue.Name}, {city.Name}, {catalog.StateProvince(city.StateProvinceId)["stateProvinceAbbreviation"]}",
                 ["date"] = e.Date.ToString("s"), ["name"] = e.Name, ["link"] = e.Id.ToString(),
             };
-        })));
+        }));
     }
 
+    IResult GetFeedItems(Call c) => Ok(FeedEvents(S(c.Body, "path"), O(c.Body, "location")));
+
+    /// <summary>A Blog sub-segment lists its posts from the feed data; any other lists the events of its category.</summary>
     IResult GetFeedItemsFromFeedSubsegment(Call c)
     {
         var name = S(O(c.Body, "elementId"), "Name");
@@ -164,7 +178,10 @@ sealed partial class Api
         {
             return Fail(404, "SUBSEGMENT_NOT_FOUND", "No feed subsegment has this name");
         }
-        return Ok(new JsonObject { ["feedItems"] = catalog.Feed["feedItems"][name]?.DeepClone() ?? new JsonArray(), ["type"] = (string)subSegment["type"] });
+        var items = (string)subSegment["type"] == "Blog"
+            ? catalog.Feed["blogPosts"][name]?.DeepClone() ?? new JsonArray()
+            : FeedEvents((string)subSegment["category"], O(c.Body, "geolocation"));
+        return Ok(new JsonObject { ["feedItems"] = items, ["type"] = (string)subSegment["type"] });
     }
 
     IResult SearchLocation(Call c) =>

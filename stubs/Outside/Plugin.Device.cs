@@ -65,12 +65,13 @@ namespace Plugin.Geolocator
     /// <summary>
     /// Listening reports the device position once through PositionChanged, or PositionError
     /// (PositionUnavailable) when no position is set, or Unauthorized when permission is denied.
+    /// With no position set, geolocation is off, as on a phone with location off.
     /// </summary>
     public class GeolocatorStandIn : IGeolocator
     {
         public double DesiredAccuracy { get; set; } = 100;
         public bool IsListening { get; private set; }
-        public bool IsGeolocationEnabled => true;
+        public bool IsGeolocationEnabled => MvxLocationWatcher.DeviceLocation() != null;
         public event EventHandler<PositionEventArgs> PositionChanged;
         public event EventHandler<PositionErrorEventArgs> PositionError;
 

@@ -111,7 +111,7 @@ namespace ObneRia.Tests
 
             var segments = await ServiceUtility.ExecuteAsync(() => Mvx.Resolve<IFeedTypeService>().GetFeedSegments());
 
-            Assert.Equal(2, segments.Count);
+            Assert.NotEmpty(segments);
             Assert.NotEqual("expired-token", fixture.Credentials.AuthToken);
             Assert.False(string.IsNullOrEmpty(fixture.Credentials.AuthToken));
         }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace ObneRia.Tests
@@ -8,27 +9,70 @@ namespace ObneRia.Tests
     [Collection("Android")]
     public class DeviceTests : IClassFixture<BackendFixture>
     {
-        [Fact]
-        public void LauncherLeadsToTheMainFeedWithItsItems()
+        // Runs the commands on the device standing in Austin, and gives what it printed.
+        static string RunInAustin(string commands)
         {
             var output = new StringWriter();
-            // The device stands in Austin; the intro is passed with its close button.
             Environment.SetEnvironmentVariable("OBNERIA_DEVICE_LAT", "30.2672");
             Environment.SetEnvironmentVariable("OBNERIA_DEVICE_LON", "-97.7431");
             try
             {
-                ObneRia.Device.Program.Run(new StringReader("tap start_close_button\nquit\n"), output);
+                ObneRia.Device.Program.Run(new StringReader(commands + "\nquit\n"), output);
             }
             finally
             {
                 Environment.SetEnvironmentVariable("OBNERIA_DEVICE_LAT", null);
                 Environment.SetEnvironmentVariable("OBNERIA_DEVICE_LON", null);
             }
+            return output.ToString();
+        }
 
-            var screen = output.ToString();
+        // The screen printed after the command, up to the next command.
+        static string After(string output, string command)
+        {
+            var start = output.LastIndexOf("> " + command);
+            Assert.True(start >= 0, output);
+            var end = output.IndexOf("\n> ", start + 1);
+            return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
+        }
+
+        static string FirstFeedItemPlace(string screen) => Regex.Match(screen, "#main_feeditem_image_text_textview \"([^\"]*)\"").Groups[1].Value;
+
+        [Fact]
+        public void LauncherLeadsToTheMainFeedWithItsItems()
+        {
+            // The intro is passed with its close button.
+            var screen = RunInAustin("tap start_close_button");
+
             var feed = screen.LastIndexOf("[MainFeed");
             Assert.True(feed >= 0, screen);
             Assert.Contains("\"The Midnight Owls\"", screen.Substring(feed));
+        }
+
+        [Fact]
+        public void PickingAnotherCityPutsItsEventsFirstInTheFeed()
+        {
+            var output = RunInAustin("tap start_close_button\ntap locationButtonView\nchoose Use Current Location\ntap locationButtonView\n"
+                + "choose Pick A Location\ntype search_bar_toolbar/search_src_text Chicago\nitem locationRecyclerView 0");
+
+            var inAustin = After(output, "choose Use Current Location");
+            Assert.Contains("#location_label \"Austin, TX, US\"", inAustin);
+            Assert.Equal("Riverside Arena, Austin, TX", FirstFeedItemPlace(inAustin));
+            var inChicago = After(output, "item locationRecyclerView 0");
+            Assert.Contains("#location_label \"Chicago, IL, US\"", inChicago);
+            Assert.Equal("Lakeshore Hall, Chicago, IL", FirstFeedItemPlace(inChicago));
+        }
+
+        [Fact]
+        public void TheBlogItemOpensTheBlogScreenWithItsPost()
+        {
+            // The third tab has a category row of events and a blog row.
+            var output = RunInAustin("tap start_close_button\nitem segmentsource_recyclerview 2\nchoose Five Tips for Better Seats");
+
+            Assert.Contains("   Comedy   ", After(output, "item segmentsource_recyclerview 2"));
+            var blog = After(output, "choose Five Tips for Better Seats");
+            Assert.Contains("[BlogView]", blog);
+            Assert.Contains("#blog_webview_web_view <https://www.eventtix.example/blog/better-seats>", blog);
         }
     }
 }

@@ -197,7 +197,7 @@ namespace ObneRia.Droid.Views
                 feedTypeCategoryRecyclerView.NestedScrollingEnabled = false;
 
                 // The spacing between categories is CategorySpacing converted from dp to pixels.
-                RecyclerViewHorizontalSpacing recyclerViewHorizontalSpacing = new RecyclerViewHorizontalSpacing(SizeUtils.ConvertDpToPixel(StyleConfig.CategorySpacing), true);
+                RecyclerViewHorizontalSpacing recyclerViewHorizontalSpacing = new RecyclerViewHorizontalSpacing((float)SizeUtils.ConvertDpToPixel(StyleConfig.CategorySpacing), true);
                 feedTypeCategoryRecyclerView.AddItemDecoration(recyclerViewHorizontalSpacing);
 
                 feedTypeCategoryRecyclerView.DrawingCacheEnabled = true;

@@ -56,7 +56,7 @@ namespace ObneRia.Droid.Views
                 feedTypeCategoryRecyclerView.name = "FeedTypeCategoryRecyclerView";
                 feedTypeCategoryRecyclerView.HasFixedSize = true;
                 feedTypeCategoryRecyclerView.NestedScrollingEnabled = false;
-                RecyclerViewHorizontalSpacing itemDecoration = new RecyclerViewHorizontalSpacing(SizeUtils.ConvertDpToPixel(StyleConfig.CategorySpacing), true);
+                RecyclerViewHorizontalSpacing itemDecoration = new RecyclerViewHorizontalSpacing((float)SizeUtils.ConvertDpToPixel(StyleConfig.CategorySpacing), true);
                 feedTypeCategoryRecyclerView.AddItemDecoration(itemDecoration);
                 feedTypeCategoryRecyclerView.DrawingCacheEnabled = true;
                 feedTypeCategoryRecyclerView.DrawingCacheQuality = DrawingCacheQuality.Auto;

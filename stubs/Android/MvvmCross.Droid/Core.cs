@@ -1,7 +1,8 @@
 // Stands in for the MvvmCross 5 core and platform pieces only the Android side uses (MvvmCross.Core.Views,
 // MvvmCross.Core.ViewModels, MvvmCross.Platform.Platform/.IoC/.Plugins and the plugin loaders): the view
 // and dispatcher interfaces, instance requests, presentation attributes and actions, the trace interface,
-// and the plugin framework in which a plugin loader, once loaded, runs its platform plugin's Load.
+// and the plugin framework in which a plugin loader, once loaded, runs its platform plugin's Load; the
+// phone-call task that hands a number to the dialer.
 using System;
 using System.Collections.Generic;
 using MvvmCross.Core.ViewModels;
@@ -178,6 +179,13 @@ namespace MvvmCross.Plugins.PhoneCall.Droid
     public sealed class Plugin : IMvxPlugin
     {
         public void Load() => Mvx.RegisterSingleton<IMvxPhoneCallTask>(new MvxPhoneCallTask());
+    }
+
+    // Hands the number to the phone's dialer: ACTION_DIAL with a tel: URI, started from the current activity.
+    public class MvxPhoneCallTask : IMvxPhoneCallTask
+    {
+        public void MakePhoneCall(string name, string number)
+            => AndroidStandIn.AndroidHost.CurrentActivity.StartActivity(new Android.Content.Intent(Android.Content.Intent.ActionDial, Android.Net.Uri.Parse("tel:" + number)));
     }
 }
 
