@@ -33,7 +33,7 @@ sealed partial class Api
         var near = Catalog.ParseNearby(S(request, "geoFilter"));
         var hits = catalog.Upcoming
             .Where(e => catalog.Matches(e, S(request, "q")) && (string.IsNullOrEmpty(category) || e.Category.StartsWith(category, StringComparison.OrdinalIgnoreCase)))
-            .Select(e => (Event: e, Km: near is var (lat, lon) ? Catalog.Km(lat, lon, catalog.Venue(e.VenueId).Latitude, catalog.Venue(e.VenueId).Longitude) : (double?)null))
+            .Select(e => (Event: e, Km: near is var (lat, lon) ? catalog.Km(e, lat, lon) : (double?)null))
             .Where(x => x.Km == null || x.Km <= Catalog.NearbyKm)
             .OrderBy(x => x.Km ?? 0).ToList();
         var results = hits.Skip((page - 1) * perPage).Take(perPage).Select(x => (JsonNode)catalog.EventJson(x.Event, x.Km)).ToArray();
@@ -65,13 +65,13 @@ sealed partial class Api
                 var city = catalog.City(v.CityId);
                 return (JsonNode)new JsonObject
                 {
-                    ["id"] = v.Id, ["name"] = v.Name, ["city"] = city.Name, ["state"] = (string)catalog.StateProvince(city.StateProvinceId)["stateProvinceAbbreviation"],
+                    ["id"] = v.Id, ["name"] = v.Name, ["city"] = city.Name, ["state"] = catalog.StateAbbreviation(city),
                     ["country"] = city.CountryISO, ["postalCode"] = city.PostalCode,
                 };
             })),
             ["cities"] = Group(catalog.Cities.Where(city => Catalog.Matches(q, city.Name)).Select(city => (JsonNode)new JsonObject
             {
-                ["id"] = city.Id, ["name"] = city.Name, ["state"] = (string)catalog.StateProvince(city.StateProvinceId)["stateProvinceAbbreviation"],
+                ["id"] = city.Id, ["name"] = city.Name, ["state"] = catalog.StateAbbreviation(city),
                 ["country"] = city.CountryISO, ["latitude"] = (int)city.Latitude, ["longitude"] = (int)city.Longitude, ["postalCode"] = city.PostalCode,
             })),
         });
@@ -106,7 +106,7 @@ sealed partial class Api
         var lat = D(location, "latitude") ?? 0;
         var lon = D(location, "longitude") ?? 0;
         return Ok(Array(catalog.Upcoming
-            .Select(e => (Event: e, Km: Catalog.Km(lat, lon, catalog.Venue(e.VenueId).Latitude, catalog.Venue(e.VenueId).Longitude)))
+            .Select(e => (Event: e, Km: catalog.Km(e, lat, lon)))
             .Where(x => x.Km <= I(c.Body, "withinKM")).OrderBy(x => x.Km)
             .Select(x => (JsonNode)catalog.EventJson(x.Event, x.Km))));
     }
@@ -151,7 +151,7 @@ sealed partial class Api
         var events = catalog.Upcoming.Where(e => e.Category.StartsWith(category ?? "", StringComparison.OrdinalIgnoreCase));
         if (lat != 0 || lon != 0)
         {
-            events = events.OrderBy(e => Catalog.Km(lat, lon, catalog.Venue(e.VenueId).Latitude, catalog.Venue(e.VenueId).Longitude));
+            events = events.OrderBy(e => catalog.Km(e, lat, lon));
         }
         return Array(events.Select(e =>
         {
@@ -160,7 +160,7 @@ sealed partial class Api
             return (JsonNode)new JsonObject
             {
                 ["imageUrl"] = catalog.Performer(e.PerformerIds[0]).Image,
-                ["description"] = $"{venue.Name}, {city.Name}, {catalog.StateProvince(city.StateProvinceId)["stateProvinceAbbreviation"]}",
+                ["description"] = $"{venue.Name}, {city.Name}, {catalog.StateAbbreviation(city)}",
                 ["date"] = e.Date.ToString("s"), ["name"] = e.Name, ["link"] = e.Id.ToString(),
             };
         }));

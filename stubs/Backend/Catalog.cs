@@ -80,6 +80,16 @@ sealed class Catalog
         return 6371 * 2 * Math.Asin(Math.Sqrt(a));
     }
 
+    /// <summary>Kilometres from the point to the event's venue.</summary>
+    public double Km(EventData e, double lat, double lon)
+    {
+        var venue = Venue(e.VenueId);
+        return Km(lat, lon, venue.Latitude, venue.Longitude);
+    }
+
+    /// <summary>The abbreviation of the city's state or province, e.g. "TX".</summary>
+    public string StateAbbreviation(City c) => (string)StateProvince(c.StateProvinceId)["stateProvinceAbbreviation"];
+
     /// <summary>Reads "nearby(30.27, -97.74)"; null when absent or not in that form.</summary>
     public static (double Lat, double Lon)? ParseNearby(string filter)
     {
@@ -129,7 +139,7 @@ sealed class Catalog
     /// <summary>A city as the app's Location: Id, region_code, city, latitude, longitude, country_code.</summary>
     public JsonObject LocationJson(City c) => new()
     {
-        ["Id"] = c.Id, ["region_code"] = (string)StateProvince(c.StateProvinceId)["stateProvinceAbbreviation"], ["city"] = c.Name,
+        ["Id"] = c.Id, ["region_code"] = StateAbbreviation(c), ["city"] = c.Name,
         ["latitude"] = c.Latitude, ["longitude"] = c.Longitude, ["country_code"] = c.CountryISO,
     };
 }

@@ -25,7 +25,7 @@ namespace ObneRia.Tests
 
         static string NewEmail() => $"user{Guid.NewGuid():N}@example.com";
 
-        async Task<Address> AddAddress()
+        internal static async Task<Address> AddAddress()
         {
             return await Mvx.Resolve<IAddressService>().AddUserAddress(new Address
             {

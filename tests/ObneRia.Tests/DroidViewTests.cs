@@ -9,7 +9,6 @@ using MvvmCross.Core.Navigation;
 using MvvmCross.Core.Views;
 using MvvmCross.Platform;
 using ObneRia.Core.HelperClasses;
-using ObneRia.Core.Models;
 using ObneRia.Core.Services;
 using ObneRia.Core.ViewModels;
 using ObneRia.Droid.Views;
@@ -68,16 +67,7 @@ namespace ObneRia.Tests
             AndroidHost.Launch(typeof(ObneRia.Droid.Resource));
             Assert.True(AndroidHost.WaitUntil(() => AndroidHost.CurrentActivity is SplashIntroScreen || AndroidHost.CurrentActivity is MainFeedCustomizableView), AndroidHost.Describe());
             await Mvx.Resolve<IUserService>().Register($"user{Guid.NewGuid():N}@example.com", "secret1");
-            await Mvx.Resolve<IAddressService>().AddUserAddress(new Address
-            {
-                AddresseeName = "Ann Lee",
-                Address1 = "1 Main St",
-                City = "Austin",
-                PostalCode = "78701",
-                Country = new Country { Id = 1, CountryISOCode = "US", CountryName = "United States" },
-                StateProvince = new StateProvince { Id = 44, StateProvinceAbbreviation = "TX", StateProvinceName = "Texas" },
-                IsActive = true,
-            });
+            await BackendTests.AddAddress();
             await Mvx.Resolve<IMvxNavigationService>().Navigate(typeof(SettingViewModel));
             Assert.NotNull(Screen<SettingView>());
 
