@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using MvvmCross.Plugins.Location;
+using ObneRia.Core.HelperClasses;
 using Xunit;
 
 namespace ObneRia.Tests
@@ -10,11 +12,14 @@ namespace ObneRia.Tests
     public class DeviceTests : IClassFixture<BackendFixture>
     {
         // Runs the commands on the device standing in Austin, and gives what it printed.
-        static string RunInAustin(string commands)
+        static string RunInAustin(string commands) => Run(commands, "30.2672", "-97.7431");
+
+        // Runs the commands on the device at that position (none: location is off), and gives what it printed.
+        static string Run(string commands, string latitude, string longitude)
         {
             var output = new StringWriter();
-            Environment.SetEnvironmentVariable("OBNERIA_DEVICE_LAT", "30.2672");
-            Environment.SetEnvironmentVariable("OBNERIA_DEVICE_LON", "-97.7431");
+            Environment.SetEnvironmentVariable("OBNERIA_DEVICE_LAT", latitude);
+            Environment.SetEnvironmentVariable("OBNERIA_DEVICE_LON", longitude);
             try
             {
                 ObneRia.Device.Program.Run(new StringReader(commands + "\nquit\n"), output);
@@ -47,6 +52,18 @@ namespace ObneRia.Tests
             var feed = screen.LastIndexOf("[MainFeed");
             Assert.True(feed >= 0, screen);
             Assert.Contains("\"The Midnight Owls\"", screen.Substring(feed));
+        }
+
+        [Fact]
+        public void WithLocationOffTheFeedLoadsOnEveryLaunch()
+        {
+            // The first launch stores the denial; the second, on the same data, is denied again. A launch
+            // is a new process on a phone, so it starts with the permission not yet known.
+            Run("tap start_close_button", null, null);
+            MobileLocationInfo.CurrentLocationPermission = MvxLocationPermission.Unknown;
+            var screen = Run("tap start_close_button", null, null);
+
+            Assert.Contains("\"The Midnight Owls\"", screen.Substring(screen.LastIndexOf("[MainFeed")));
         }
 
         [Fact]

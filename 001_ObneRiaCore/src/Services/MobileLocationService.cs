@@ -183,19 +183,15 @@ namespace ObneRia.Core.Services
 
                 var locationPermissionChangedMessage = new LocationPermissionChangedMessage(this, MvxLocationPermission.Denied);
 
-                // The denial is published only when the stored status was not already Denied, so
-                // repeat denials stay quiet; an unreadable stored value always publishes.
+                // The denial is published on every start, so a feed waiting for the permission loads;
+                // the stored status becomes Denied unless it already is or cannot be read.
+                messenger.Publish(locationPermissionChangedMessage);
                 if (Enum.TryParse(credentialRepository.AndroidLocationPermission, out PermissionStatus permissionStatus))
                 {
                     if (permissionStatus != PermissionStatus.Denied)
                     {
-                        messenger.Publish(locationPermissionChangedMessage);
                         credentialRepository.AndroidLocationPermission = PermissionStatus.Denied.ToString();
                     }
-                }
-                else
-                {
-                    messenger.Publish(locationPermissionChangedMessage);
                 }
             }
         }
