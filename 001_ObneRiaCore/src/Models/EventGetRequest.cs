@@ -1,3 +1,4 @@
+using System.Globalization;
 using Newtonsoft.Json;
 using ObneRia.Core.Models;
 
@@ -15,9 +16,9 @@ namespace ObneRia.Core.Models
 			this.page = LoadCount + 1;
 			if (Location != null)
 			{
-				// Culture-dependent formatting: a locale with a comma decimal separator would turn
-				// 1.5 into "1,5" inside nearby().
-				this.geoFilter = string.Format("nearby({0}, {1})", Location.latitude, Location.longitude);
+				// Invariant-culture formatting: the decimal separator inside nearby() is always a dot,
+				// whatever the device locale.
+				this.geoFilter = string.Format(CultureInfo.InvariantCulture, "nearby({0}, {1})", Location.latitude, Location.longitude);
 			}
 		}
 		public EventGetRequest(FeedTypeCategory feedTypeCategory, int LoadCount, Location Location = null)
@@ -27,7 +28,7 @@ namespace ObneRia.Core.Models
             this.page = LoadCount + 1;
             if (Location != null)
             {
-                this.geoFilter = string.Format("nearby({0}, {1})", Location.latitude, Location.longitude);
+                this.geoFilter = string.Format(CultureInfo.InvariantCulture, "nearby({0}, {1})", Location.latitude, Location.longitude);
             }
 			this.categoryFilter = feedTypeCategory.ItemQueryPath;
 		}
