@@ -1,3 +1,4 @@
+using System.Globalization;
 using Newtonsoft.Json;
 
 namespace ObneRia.Core.Models
@@ -20,9 +21,9 @@ namespace ObneRia.Core.Models
         public string Query
         {
             get {
-                // The numbers format with the current culture, so a comma decimal separator gives
-                // "30,27" and breaks the comma-separated pair.
-                return string.Format("nearby({0},{1})", Latitude, Longitude);
+                // The numbers format with the invariant culture, so the decimal separator is always
+                // a dot and the comma-separated pair stays intact.
+                return string.Format(CultureInfo.InvariantCulture, "nearby({0},{1})", Latitude, Longitude);
             }
         }
     }
