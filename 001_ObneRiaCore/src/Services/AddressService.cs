@@ -52,6 +52,10 @@ namespace ObneRia.Core.Services
             if (fromServer)
             {
                 List<Address> addresses = await PostAsync<List<Address>>("GetUserAddresses");
+                if (addresses == null)
+                {
+                    return new List<Address>();
+                }
                 // The server list may include deactivated addresses. Only the active ones are
                 // returned and cached.
                 addresses = addresses.Where(address => address.IsActive).ToList();
