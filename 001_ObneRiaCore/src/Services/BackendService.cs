@@ -87,8 +87,13 @@ namespace ObneRia.Core.Services
                         new KeyValuePair<string, string>("uuid", System.Guid.NewGuid().ToString("N")),
                     });
                 var response = await Client.PostAsync(requestUrl, content);
+                response.EnsureSuccessStatusCode();
                 var responseContent = await response.Content.ReadAsStringAsync();
                 var sessionCredential = JsonConvert.DeserializeObject<BackendSessionCredential>(responseContent);
+                if (sessionCredential == null || string.IsNullOrEmpty(sessionCredential.AuthToken))
+                {
+                    throw new HttpRequestException("Session response did not contain an auth token.");
+                }
 
                 // All of the credentials are persisted, so later calls reuse the stored token and
                 // skip the session request.
