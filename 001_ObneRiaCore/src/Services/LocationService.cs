@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using ObneRia.Core.HelperClasses;
 using ObneRia.Core.Models;
@@ -68,9 +69,9 @@ namespace ObneRia.Core.Services
 
         public async Task<Location> GetLocationFromCoordinates(Location location)
         {
-            // Coordinates are sent as strings built with ToString, so they follow the current
+            // Coordinates are sent as strings built with ToString, using the invariant
             // culture's number format.
-            var body = new { lat = location.latitude.ToString(), lon = location.longitude.ToString() };
+            var body = new { lat = location.latitude.ToString(CultureInfo.InvariantCulture), lon = location.longitude.ToString(CultureInfo.InvariantCulture) };
             return await PostAsync("GetLocationFromCoordinates", body);
         }
 
