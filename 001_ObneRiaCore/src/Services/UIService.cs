@@ -278,6 +278,7 @@ namespace ObneRia.Core.Services
 
                 // Event name is page, build id and app id joined by spaces, e.g. "Home 12 3"; the
                 // Off call in SocketUnSubscribe must build exactly the same string.
+                socket.Off($"{pageName} {ServiceUtility.BuildId} {ObneRia.Core.HelperClasses.UIUtility.appId}");
                 socket.On($"{pageName} {ServiceUtility.BuildId} {ObneRia.Core.HelperClasses.UIUtility.appId}", async (object data) =>
                 {
                     if (_debugMode)
