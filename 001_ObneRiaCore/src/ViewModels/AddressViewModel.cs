@@ -35,7 +35,10 @@ namespace ObneRia.Core.ViewModels
 				// Needs Countries to be loaded first; Initialize awaits LoadCountries before
 				// LoadAddress for this reason. Setting the index also sets Country and reloads
 				// states.
-				SelectedCountryIndex = Countries.FindIndex((country) => country.Id == Country.Id);
+				if (Countries != null)
+				{
+					SelectedCountryIndex = Countries.FindIndex((country) => country.Id == Country.Id);
+				}
 				// Validation stays off until every field has been copied in, so the partial copies
 				// above cannot enable Done.
 				IsSetupComplete = true;
@@ -229,8 +232,9 @@ namespace ObneRia.Core.ViewModels
 		public async Task Done()
 		{
 			// The form values are written into Address before the call, so on failure the
-			// in-memory Address already holds the edits. StateProvinceText is never copied.
+			// in-memory Address already holds the edits.
 			Address.AddresseeName = AddresseeName;
+			Address.StateProvinceText = StateProvinceText;
 			Address.Address1 = AddressLineOne;
 			Address.Address2 = AddressLineTwo;
 			Address.City = City;
