@@ -47,8 +47,8 @@ namespace ObneRia.Core.ViewModels
                 if (!string.IsNullOrEmpty(currentCheckoutOrder.Guid))
                 {
                     // If the selected quantity is not found in AvailableQuantities, FindIndex
-                    // gives -1. The index getter then shows 0, but the setter skips the text
-                    // update only when the stored value already equals -1.
+                    // gives -1. The index getter then shows 0, and the setter skips the text
+                    // update and the order update.
                     SelectedQuantityIndex = 
                         AvailableQuantities.FindIndex(x => x == currentCheckoutOrder.Cart.LineItems[0].productChoices.quantity.selected.optionValue);
                     // Example: a total value of 45.5 is shown as "$45.5"; no currency formatting
@@ -129,6 +129,9 @@ namespace ObneRia.Core.ViewModels
 
                 selectedQuantityIndex = value;
                 RaisePropertyChanged(() => SelectedQuantityIndex);
+                if (selectedQuantityIndex == -1) {
+                    return;
+                }
                 // Example: if the quantity is "2" and the unit price is 30, the text is "2 Tickets
                 // ($30 each)". Convert.ToInt32 throws if a quantity string is not a number.
                 TicketQuantityText = string.Format("{0} Ticket{1} (${2} each)", 
@@ -218,9 +221,9 @@ namespace ObneRia.Core.ViewModels
             IsBusy = false;
 
             CreditCard creditCard = null;
-            // The saved-cards list is shown only when there are more than 100 cards; in every
-            // other case a new blank card is opened.
-            if(creditCards.Count > 100) {
+            // The saved-cards list is shown when there is at least one card; otherwise a new
+            // blank card is opened.
+            if(creditCards.Count > 0) {
                 bool forceAddNew = true;
                 creditCard = await navigationService.Navigate<CreditCardsViewModel, bool, CreditCard>(forceAddNew);
             } else {
@@ -251,8 +254,18 @@ namespace ObneRia.Core.ViewModels
             // This reads SelectedQuantityIndex, which the caller has just set. The new order goes
             // back through CurrentCheckoutOrder, which sets the index again; the equality check in
             // that setter stops the loop.
-            CurrentCheckoutOrder = await checkoutService.UpdateCheckoutOrderQuantity(CurrentCheckoutOrder.Guid, AvailableQuantities[SelectedQuantityIndex]);
-            IsBusy = false;
+            try
+            {
+                CurrentCheckoutOrder = await checkoutService.UpdateCheckoutOrderQuantity(CurrentCheckoutOrder.Guid, AvailableQuantities[SelectedQuantityIndex]);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
     }
 }
