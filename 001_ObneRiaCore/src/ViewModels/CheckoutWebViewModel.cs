@@ -106,10 +106,10 @@ namespace ObneRia.Core.ViewModels {
                 "", "", "", "", "", "",
                 null,
                 () => membershipService.GetMembershipInfo());
-            // When the membership info is null, this returns without HideLoadingAsync, so the
-            // loading dialog stays shown.
+            // When the membership info is null, the loading dialog is hidden and this returns.
             if (membershipInfo == null)
             {
+                await DialogsUtility.HideLoadingAsync();
                 return;
             }
             var precheckoutMembershipInput = new PreCheckoutMembershipPromptInput() {
@@ -264,7 +264,10 @@ namespace ObneRia.Core.ViewModels {
                 "", "", "", "", "", "",
                 null,
                 () => webviewService.GetBootstrapScript(pageName, -1)
-            )).Script;
+            ))?.Script;
+            if (script == null) {
+                return;
+            }
 
             // The raw template is kept so the LoginFailed and IsLoggedInWebview setters can fill
             // it in again from scratch; otherwise the placeholders would already be replaced.
@@ -394,12 +397,12 @@ namespace ObneRia.Core.ViewModels {
         public string Url {
             get {
                 // Uses ticketData.QuantitySelected directly, so a value of -1 is sent as is, not
-                // the fallback stored in QuantitySelected. The values are not URL-encoded, and the
-                // price is formatted with the current culture.
+                // the fallback stored in QuantitySelected. The price is formatted with the
+                // invariant culture and URL-encoded; the other values are not URL-encoded.
                 return String.Format("{0}/checkout?ticketGroupId={1}&unitPrice={2}&quantity={3}&wcid={4}&weburl={5}",
                                      ServiceUtility.hostBaseUrl,
                                      ticketData.Id,
-                                     ticketData.Price,
+                                     Uri.EscapeDataString(ticketData.Price.ToString(System.Globalization.CultureInfo.InvariantCulture)),
                                      ticketData.QuantitySelected,
                                      UIUtility.wcid,
                                      ServiceUtility.CheckoutBaseUrl
