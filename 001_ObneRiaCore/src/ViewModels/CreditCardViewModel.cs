@@ -291,10 +291,10 @@ namespace ObneRia.Core.ViewModels
                         expirationDateText = string.Format("0{0}/", value);
                     }
                 }
-                //Second time, any character after 0, only digits 0, 1 and 2 after 1
+                //Second time, only digits 1-9 after 0, only digits 0, 1 and 2 after 1
                 else if(value.Length == 2)
                 {
-                    if(value.Substring(0, 1) == "0")
+                    if(value.Substring(0, 1) == "0" && value[1] >= '1' && value[1] <= '9')
                     {
                         expirationDateText = string.Format("{0}/", value);
                     }
