@@ -212,12 +212,12 @@ namespace ObneRia.Core.ViewModels
                     var totalPrice = pricePlusServiceFee * QuantitySelected;
                     var moneySaved = totalPrice - (totalPriceNoServiceFee + membershipPrice);
 
-                    NoServiceFeePrice = string.Format("${0}", ticketData.Price * QuantitySelected);
-                    Price = string.Format("${0}", totalPrice);
+                    NoServiceFeePrice = string.Format("${0:0.00}", ticketData.Price * QuantitySelected);
+                    Price = string.Format("${0:0.00}", totalPrice);
                     // Floor rounds toward negative infinity, so savings of 4.9 show as $4 and -0.5
                     // shows as $-1.
                     PriceSavingText = MembershipMessageTemplate.Replace("{MoneySaved}", "$" + Convert.ToInt32(Math.Floor(moneySaved)).ToString());
-                    QuantityText = QuantitySelected > 1 ? string.Format("{0} Tickets (${1} each)", QuantitySelected, pricePlusServiceFee) : string.Format("{0} Ticket", QuantitySelected);
+                    QuantityText = QuantitySelected > 1 ? string.Format("{0} Tickets (${1:0.00} each)", QuantitySelected, pricePlusServiceFee) : string.Format("{0} Ticket", QuantitySelected);
                 }
             }
         }
