@@ -271,12 +271,12 @@ namespace ObneRia.Core.ViewModels
                 // The index is stored even when it is out of range, but selection flags and the
                 // notification are skipped. Example: 3 tickets, moving from 1 to 5 does nothing
                 // visible.
-                if(Tickets.Count <= Math.Max(oldIndex, selectedTicketDataIndex))
+                if(Tickets.Count <= selectedTicketDataIndex)
                 {
                     return;
                 }
 
-                if(oldIndex != -1)
+                if(oldIndex != -1 && oldIndex < Tickets.Count)
                 {
                     Tickets[oldIndex].IsSelected = false;
                 }
