@@ -100,16 +100,19 @@ namespace ObneRia.Core.ViewModels
                             string[] promoLink = feedItem.Link.Split('|');
                             if (promoLink[0] == "event")
                             {
-                                // Overwrites Link on the shared FeedItem, so a second tap sees the
-                                // bare id with no "|" and does not navigate again.
+                                // Link on the shared FeedItem holds the bare id only while the Event
+                                // is built, then gets its original value back.
                                 feedItem.Link = promoLink[1];
-                                await navigationService.Navigate<EventDetailViewModel, Event>(new Event(feedItem));
+                                var promoEvent = new Event(feedItem);
+                                feedItem.Link = string.Join("|", promoLink);
+                                await navigationService.Navigate<EventDetailViewModel, Event>(promoEvent);
                             }
                             else if (promoLink[0] == "performer")
                             {
                                 feedItem.Link = promoLink[1];
                                 var suggestion = new PerformerSuggest();
                                 suggestion.id = Convert.ToInt32(feedItem.Link);
+                                feedItem.Link = string.Join("|", promoLink);
                                 suggestion.name = feedItem.Name;
                                 suggestion.ImageUrl = feedItem.ImageUrl;
                                 await navigationService.Navigate<SearchViewModel, ISuggestionWithImage>(suggestion);
@@ -119,6 +122,7 @@ namespace ObneRia.Core.ViewModels
                                 feedItem.Link = promoLink[1];
                                 var suggestion = new VenueSuggest();
                                 suggestion.id = Convert.ToInt32(feedItem.Link);
+                                feedItem.Link = string.Join("|", promoLink);
                                 suggestion.name = feedItem.Name;
                                 suggestion.ImageUrl = feedItem.ImageUrl;
                                 await navigationService.Navigate<SearchViewModel, ISuggestionWithImage>(suggestion);
