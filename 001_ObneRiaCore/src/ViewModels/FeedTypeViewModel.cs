@@ -19,6 +19,7 @@ namespace ObneRia.Core.ViewModels
 
         private readonly MainFeedCustomizableViewModel mainFeedCustomizableViewModel;
         private readonly IFeedItemService feedItemService;
+        private Task prepareLoadTask;
 
         bool isLoading;
         public bool IsLoading
@@ -102,7 +103,9 @@ namespace ObneRia.Core.ViewModels
         {
             IsUpdatingUI = false;
             LoadFeedTypeCategories();
-            await LoadFeedTypeItems();
+            var loadTask = prepareLoadTask ?? LoadFeedTypeItems();
+            prepareLoadTask = null;
+            await loadTask;
         }
 
         public override void Prepare(Segment parameter)
@@ -110,12 +113,13 @@ namespace ObneRia.Core.ViewModels
             base.Prepare(parameter);
             segment = parameter;
             LoadFeedTypeCategories();
-            // Not awaited; Initialize loads again, so items may be fetched twice.
-            LoadFeedTypeItems().ConfigureAwait(false);
+            // Not awaited here; Initialize awaits this load instead of starting another.
+            prepareLoadTask = LoadFeedTypeItems();
         }
 
         public void LoadFeedTypeCategories()
         {
+            SelectedFeedTypeCategoryViewModel = null;
             FeedTypeCategories.Clear();
             foreach (var subsegment in segment.SubSegments)
             {
@@ -147,9 +151,10 @@ namespace ObneRia.Core.ViewModels
                 "", "", "", "", "", "",
                 null,
                 () => feedItemService.GetFeedItemsFromFeedSubsegment(SelectedFeedTypeCategoryViewModel.subSegment, currentLocation));
-            // On a null response IsLoading stays true because the method returns early.
+            // On a null response the method returns early with no items.
             if (response == null)
             {
+                IsLoading = false;
                 HasItems = false;
                 return;
             }
