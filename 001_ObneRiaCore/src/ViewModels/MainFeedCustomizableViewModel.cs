@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using MvvmCross.Core.ViewModels;
@@ -98,6 +99,7 @@ namespace ObneRia.Core.ViewModels
 		}
 
 		private readonly object _GeoLocationChangedMessageLock = new object();
+		private readonly SemaphoreSlim feedTypesLock = new SemaphoreSlim(1, 1);
 
 		bool isFindingGeoLocation;
 		/// <summary>
@@ -267,6 +269,9 @@ namespace ObneRia.Core.ViewModels
 
 		public async Task LoadFeedTypes()
 		{
+			await feedTypesLock.WaitAsync();
+			try
+			{
 			FeedTypes.Clear();
 
 			if (SelectedFeedSegmentViewModel == null)
@@ -313,6 +318,11 @@ namespace ObneRia.Core.ViewModels
 					}
 					FeedTypes.Add(FTVM);
 				}
+			}
+			}
+			finally
+			{
+				feedTypesLock.Release();
 			}
 		}
 
