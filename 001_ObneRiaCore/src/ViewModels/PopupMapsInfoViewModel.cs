@@ -21,6 +21,7 @@ namespace ObneRia.Core.ViewModels
     public class PopupMapsInfoViewModel : MvxViewModelExtended<Event>
     {
         private Event currentEvent;
+        private bool initializeFinished;
         public IMvxCommand ShowLocationActionCommand { get; }
         public IMvxCommand CustomCloseCommand { get; }
 
@@ -62,15 +63,26 @@ namespace ObneRia.Core.ViewModels
 
 		public override async Task Initialize()
 		{
-			// Performers being null marks a partial event, so the full event is fetched and
-			// replaces currentEvent.
-			if (currentEvent.Performers == null)
+			// Performers being null marks a partial event, so the full event is fetched and,
+			// when the fetch returns one, replaces currentEvent.
+			try
 			{
-				currentEvent = await ServiceUtility.ExecuteAsync(false, exec: () => orderService.GetEventById(CurrentEvent.Id));
-				if (currentEvent.Performers.Count > 0)
+				if (currentEvent.Performers == null)
 				{
-					LinkId = currentEvent.Performers[0].Id;
+					var fetchedEvent = await ServiceUtility.ExecuteAsync(false, exec: () => orderService.GetEventById(CurrentEvent.Id));
+					if (fetchedEvent != null)
+					{
+						currentEvent = fetchedEvent;
+					}
+					if (currentEvent.Performers != null && currentEvent.Performers.Count > 0)
+					{
+						LinkId = currentEvent.Performers[0].Id;
+					}
 				}
+			}
+			finally
+			{
+				initializeFinished = true;
 			}
 		}
 
@@ -146,9 +158,9 @@ namespace ObneRia.Core.ViewModels
         private async Task ShowLocationAction()
 		{
 			await DialogsUtility.ShowLoadingAsync();
-			// Waits for Initialize to finish loading performers. If the fetch never fills them,
-			// this loop keeps polling every 100 ms while the loading dialog stays up.
-			while (currentEvent.Performers == null)
+			// Waits for Initialize to finish loading performers, polling every 100 ms while the
+			// loading dialog stays up, and stops once Initialize has finished.
+			while (currentEvent.Performers == null && !initializeFinished)
 			{
 				await Task.Delay(100).ConfigureAwait(true);
 			}
