@@ -125,10 +125,10 @@ namespace ObneRia.Core.ViewModels
                                                                   "", "", "", "", "", "", "", "", "", "", null, null,
                                                                   "", "", "", "", "", "", null, () => userService.GetCurrentUser(fromServer));
 			
-            // On a failed fetch IsInitializing stays true, so any busy indicator bound to it stays
-            // on.
+            // On a failed fetch IsInitializing is cleared before returning.
             if (getUser == null)
             {
+                IsInitializing = false;
 				return;
             }
 
@@ -151,6 +151,7 @@ namespace ObneRia.Core.ViewModels
         /// Set from whether the last page held any orders; an empty page means the end was reached.
         /// </summary>
         bool HaveMoreOrders { get; set; }
+        int ordersLoadVersion;
         public async Task LoadOrders()
         {
             IsInitializing = true;
@@ -175,10 +176,14 @@ namespace ObneRia.Core.ViewModels
             HaveOrderToDisplay = true;
             HaveMoreOrders = true;
             Orders.Clear();
+            var loadVersion = ++ordersLoadVersion;
 
             var getUser = await ServiceUtility.ExecuteAsync<List<Order>>(false, "", "", "", null, null,
                                                                          "", "", "", "", "", "", "", "", "", "", null, null,
                                                                          "", "", "", "", "", "", null, () => orderService.GetUserOrders(LoadCount, SelectedOrderType));
+
+            if (loadVersion != ordersLoadVersion)
+                return;
 
             // On failure the list stays cleared and HaveOrderToDisplay stays true, so the
             // empty-state text is not shown.
