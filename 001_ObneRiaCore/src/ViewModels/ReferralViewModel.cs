@@ -16,6 +16,7 @@ namespace ObneRia.Core.ViewModels
         string referralLink;
         bool isSelectingContact;
         bool isCopyingLink;
+        bool referralInfoFetched;
         string referralMessage;
         string inviteButtonText;
         string copyButtonText;
@@ -60,6 +61,7 @@ namespace ObneRia.Core.ViewModels
             var referral = await ServiceUtility.ExecuteAsync<ReferralObject>(false, "", "", "", null, null,
                                                                              "", "", "Sorry something went wrong", "Please try again later", "", "", "", "", "", "", null, null,
                                                                              "", "", "", "", "", "", null, () => referralService.GetReferralInfo());
+            referralInfoFetched = true;
 
             // Without referral info the screen closes itself, after the error message given above
             // has been shown.
@@ -82,16 +84,17 @@ namespace ObneRia.Core.ViewModels
 		async Task CopyLink()
 		{
             TrackEvent("CopyLink");
-            // Blocks in 100 ms steps until the link is loaded. If loading failed the screen has
-            // closed, but this loop has no other exit.
+            // Blocks in 100 ms steps until the link is loaded or loading has finished without one.
             if (string.IsNullOrEmpty(ReferralLink))
             {
                 await DialogsUtility.ShowLoadingAsync();
-                while (string.IsNullOrEmpty(ReferralLink))
+                while (string.IsNullOrEmpty(ReferralLink) && !referralInfoFetched)
                 {
 	                await Task.Delay(100).ConfigureAwait(true);
                 }
                 await DialogsUtility.HideLoadingAsync();
+                if (string.IsNullOrEmpty(ReferralLink))
+                    return;
             }
 
             IsCopyingLink = true;
@@ -114,11 +117,13 @@ namespace ObneRia.Core.ViewModels
             if (string.IsNullOrEmpty(ReferralLink))
             {
                 await DialogsUtility.ShowLoadingAsync();
-                while (string.IsNullOrEmpty(ReferralLink))
+                while (string.IsNullOrEmpty(ReferralLink) && !referralInfoFetched)
                 {
 	                await Task.Delay(100).ConfigureAwait(true);
                 }
                 await DialogsUtility.HideLoadingAsync();
+                if (string.IsNullOrEmpty(ReferralLink))
+                    return;
             }
 
             IsSelectingContact = true;
