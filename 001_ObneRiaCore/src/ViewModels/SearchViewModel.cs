@@ -117,6 +117,7 @@ namespace ObneRia.Core.ViewModels
         /// </summary>
         public override async Task Initialize()
         {
+            var cancellationToken = this.TokenSource.Token;
             this.IsLoading = true;
             this.HideNoSearchResultsIndicator = true;
             switch (MobileLocationInfo.SelectedLocationMode)
@@ -132,9 +133,13 @@ namespace ObneRia.Core.ViewModels
                     break;
             }
             this.HasImage = true;
-            // This search uses the token that exists now; a later location change cancels it and
-            // starts a new one.
-            await this.StartEventSearch(this.TokenSource.Token);
+            // This search uses the token taken before the location lookup; a later location change
+            // cancels it and starts a new one.
+            if (cancellationToken.IsCancellationRequested)
+            {
+                return;
+            }
+            await this.StartEventSearch(cancellationToken);
             this.IsLoading = false;
         }
 
