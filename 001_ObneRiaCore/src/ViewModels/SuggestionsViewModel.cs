@@ -157,12 +157,12 @@ namespace ObneRia.Core.ViewModels
                     HideNoSearchResultsIndicator = true;
                     IsLoading = true;
 
-                    // The debounced action reads TokenSource when it finally runs, not when typing
-                    // happened, so it picks up the newest source; a search cancelled by a later
-                    // keystroke returns early once its call completes.
+                    // The debounced action uses the token of this keystroke, so a search cancelled by
+                    // a later keystroke or by clearing the text returns early once its call completes.
+                    var token = TokenSource.Token;
                     IsTypingDebouncer.Debouce(new Action(async () =>
                     {
-                        await LoadSearchSuggestions(TokenSource.Token);
+                        await LoadSearchSuggestions(token);
                     }));
                 }
             }
@@ -203,8 +203,9 @@ namespace ObneRia.Core.ViewModels
             {
                 IsLoadingMore = true;
             }
-            SuggestionsResultSet searchSuggestions = await ServiceUtility.ExecuteAsync(() => searchSuggestionService.GetSuggestions(SearchText, LoadCount, SelectedLocation, true, true));
-            if(searchSuggestions==null || searchSuggestions.Events == null)
+            string query = SearchText;
+            SuggestionsResultSet searchSuggestions = await ServiceUtility.ExecuteAsync(() => searchSuggestionService.GetSuggestions(query, LoadCount, SelectedLocation, true, true));
+            if(searchSuggestions==null || searchSuggestions.Events == null || query != SearchText)
             {
                 IsLoadingMore = false;
                 return;
@@ -251,6 +252,7 @@ namespace ObneRia.Core.ViewModels
             }
             if (searchSuggestions == null)
             {
+                IsLoading = false;
                 return;
             }
             // Only queries that returned a result set are saved to history, not every keystroke.
