@@ -11,8 +11,11 @@ namespace ObneRia.Droid
     [Android.Runtime.Register("obneria.droid.LoadingIndicator")]
     public class LoadingIndicator : FrameLayout, IUICustomizable
 	{
+		bool inflatedFromLayout;
+
 		public LoadingIndicator(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
+			inflatedFromLayout = true;
 			Init(context);
 		}
 
@@ -23,16 +26,17 @@ namespace ObneRia.Droid
 
 		void Init(Context context)
 		{
-			// The context must be an Activity whose current layout contains a root_view
+			// When created in code, the context must be an Activity whose current layout contains a root_view
 			// FrameLayout. The inflated overlay is added to it as the last child, so it draws over
 			// the screen's other children.
-			FrameLayout rootView = ((Android.App.Activity) context).FindViewById<FrameLayout>(Resource.Id.root_view);
+			FrameLayout rootView = inflatedFromLayout ? null : ((Android.App.Activity) context).FindViewById<FrameLayout>(Resource.Id.root_view);
 			var root = View.Inflate(context, Resource.Layout.loading_layout, this);
 			ViewWrapper = root.FindViewById<FrameLayout>(Resource.Id.alert_view_wrapper);
 			AnimationView = root.FindViewById<Com.Airbnb.Lottie.LottieAnimationView>(Resource.Id.animation_view);
 			AnimationView.SetAnimation("animation_loading_indicator.json");
 			ViewWrapper.Visibility = ViewStates.Gone;
-			rootView.AddView(root);
+			if (!inflatedFromLayout)
+				rootView.AddView(root);
 		}
 
 		public FrameLayout ViewWrapper { get; set; }
