@@ -69,9 +69,8 @@ namespace ObneRia.Droid
 		public IMvxInteraction<AnalyticsObject> SendAnalytics
 		{
 			get => sendAnalytics;
-			// The setter toggles. The first non-null value subscribes, and the next non-null value
-			// only unsubscribes and clears the field without subscribing the new one. A later
-			// assignment then subscribes again.
+			// A non-null value replaces the current interaction. Any previous one is unsubscribed
+			// and the new one is subscribed.
 			set
 			{
 				if (value == null)
@@ -84,7 +83,8 @@ namespace ObneRia.Droid
 				else
 				{
 					sendAnalytics.Requested -= OnInteractionRequested;
-					sendAnalytics = null;
+					sendAnalytics = value;
+					sendAnalytics.Requested += OnInteractionRequested;
 				}
 			}
 		}
