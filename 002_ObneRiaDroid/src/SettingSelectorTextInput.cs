@@ -24,9 +24,9 @@ namespace ObneRia.Droid
             TextInputText = a.GetString(Resource.Styleable.SettingSelectorTextInput_TextInputText);
             TextInputHint = a.GetString(Resource.Styleable.SettingSelectorTextInput_TextInputHint);
             // The input type is read as the integer value of the InputTypes flags. It falls back
-            // to InputTypes.Null (0) when the attribute is absent.
+            // to the field's current input type when the attribute is absent.
             TextInputTypes = (InputTypes)a.GetInt(Resource.Styleable.SettingSelectorTextInput_TextInputType,
-                (int) InputTypes.Null);
+                (int) TextInputTypes);
             a.Recycle();
         }
 
