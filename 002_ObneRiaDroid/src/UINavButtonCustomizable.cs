@@ -187,7 +187,7 @@ namespace ObneRia.Droid
                 ButtonImage.LayoutParameters = layoutParams;
                 // The whole button is hidden only when both image sizes are 0 dp and there is no
                 // text. For example, Width=0 with Height=24 keeps it visible.
-                if (_UI_Width == 0L && _UI_Height == 0L && string.IsNullOrEmpty(_UI_Text))
+                if (_UI_Width == 0L && _UI_Height == 0L && string.IsNullOrEmpty(_UI_Text) && string.IsNullOrEmpty(ButtonText))
                 {
                     Visibility = ViewStates.Gone;
                     return;
@@ -205,7 +205,7 @@ namespace ObneRia.Droid
                 layoutParams.Height = SizeUtils.ConvertDpToPixel(value);
                 ButtonImage.LayoutParameters = layoutParams;
                 // The same hide rule applies as for _UI_Width. Either setter re-checks it.
-                if (_UI_Width == 0L && _UI_Height == 0L && string.IsNullOrEmpty(_UI_Text))
+                if (_UI_Width == 0L && _UI_Height == 0L && string.IsNullOrEmpty(_UI_Text) && string.IsNullOrEmpty(ButtonText))
                 {
                     Visibility = ViewStates.Gone;
                     return;
