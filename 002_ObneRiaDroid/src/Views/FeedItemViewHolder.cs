@@ -288,9 +288,9 @@ namespace ObneRia.Droid.Views
 				itemDescription = value;
 				if (FeedItemDescription != null)
 				{ 
-					// This path builds the date from ItemMonth and ItemDayOfMonth, for example
-					// "May 3, text", not from the description template.
-					FeedItemDescription.Text = (_UI_date_In_Description) ? this.ItemMonth.ToLowerWithFirstCharUpper()+" "+this.ItemDayOfMonth+", "+ itemDescription : itemDescription;
+					// This path builds the date from ItemDate and the description template, joined
+					// by ", ".
+					FeedItemDescription.Text = (_UI_date_In_Description && ItemDate != default(DateTime)) ? $"{GetDateTextFromStringTemplate(_UI_date_In_Description_Template, ItemDate)}, {itemDescription}" : itemDescription;
 				}
 			}
 		}
@@ -344,9 +344,9 @@ namespace ObneRia.Droid.Views
 			set
 			{
 				_UI_date_Width = value;
-				// The width is applied only while HasDate is true. HasDate must therefore be set
-				// before this property, or the width is stored but never laid out.
-				if (main_feeditem_monthDate_linearlayout != null && HasDate)
+				// The width is applied whether or not HasDate is set yet; HasDate only controls
+				// the column's visibility.
+				if (main_feeditem_monthDate_linearlayout != null)
 				{
 					var layoutParams = main_feeditem_monthDate_linearlayout.LayoutParameters;
 					layoutParams.Width = SizeUtils.ConvertDpToPixel(_UI_date_Width);
@@ -446,6 +446,10 @@ namespace ObneRia.Droid.Views
 					var layoutParams = FeedItemWrapperView.LayoutParameters;
 					// Dividing by (1 / ratio) equals multiplying by the ratio. For example, 1080
 					// px at 0.5 gives 540 px. A ratio of 0 yields infinity before the cast.
+					if (ScreenWidth <= 0)
+					{
+						ScreenWidth = SizeUtils.GetScreenWidthInPixels();
+					}
 					int itemWidth = (int)(ScreenWidth / (1 / _UI_feed_Item_Width_Ratio));
 					layoutParams.Width = itemWidth;
 					FeedItemWrapperView.LayoutParameters = layoutParams;
