@@ -270,7 +270,7 @@ namespace ObneRia.Droid.Views
                 isETicketsAvaliable = value;
                 // A row is Gone, not Invisible, when its delivery type is unavailable, so no empty
                 // gap is left.
-                eTicketsLayout.Visibility = isETicketsAvaliable ? ViewStates.Visible : ViewStates.Gone;
+                eTicketsLayout.Visibility = isETicketsAvaliable && _UI_delivery_Types_Filter ? ViewStates.Visible : ViewStates.Gone;
             }
         }
 
@@ -282,7 +282,7 @@ namespace ObneRia.Droid.Views
             set
             {
                 isInstantDownloadAvaliable = value;
-                instantDownloadLayout.Visibility = isInstantDownloadAvaliable ? ViewStates.Visible : ViewStates.Gone;
+                instantDownloadLayout.Visibility = isInstantDownloadAvaliable && _UI_delivery_Types_Filter ? ViewStates.Visible : ViewStates.Gone;
             }
         }
 
@@ -294,7 +294,7 @@ namespace ObneRia.Droid.Views
             set
             {
                 isLocalPickupAvaliable = value;
-                localPickupLayout.Visibility = isLocalPickupAvaliable ? ViewStates.Visible : ViewStates.Gone;
+                localPickupLayout.Visibility = isLocalPickupAvaliable && _UI_delivery_Types_Filter ? ViewStates.Visible : ViewStates.Gone;
             }
         }
 
@@ -306,7 +306,7 @@ namespace ObneRia.Droid.Views
             set
             {
                 isMobileEntryAvaliable = value;
-                mobileDeliveryLayout.Visibility = isMobileEntryAvaliable ? ViewStates.Visible : ViewStates.Gone;
+                mobileDeliveryLayout.Visibility = isMobileEntryAvaliable && _UI_delivery_Types_Filter ? ViewStates.Visible : ViewStates.Gone;
             }
         }
 
@@ -399,7 +399,7 @@ namespace ObneRia.Droid.Views
             }
         }
 
-        bool _UI_delivery_Types_Filter;
+        bool _UI_delivery_Types_Filter = true;
         public bool _UI_Delivery_Types_Filter {
             get
             {
