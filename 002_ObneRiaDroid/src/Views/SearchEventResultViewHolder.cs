@@ -350,7 +350,8 @@ namespace ObneRia.Droid.Views
                 if (_UI_date_In_Description != value)
                 {
                     _UI_date_In_Description = value;
-                    FeedItemDescription.Text = _UI_date_In_Description && ItemDate != default ? $"{GetDateTextFromStringTemplate(_UI_date_In_Description_Template, ItemDate)}, {ItemDescription}" : ItemDescription;
+                    if (FeedItemDescription != null)
+                        FeedItemDescription.Text = _UI_date_In_Description && ItemDate != default ? $"{GetDateTextFromStringTemplate(_UI_date_In_Description_Template, ItemDate)}, {ItemDescription}" : ItemDescription;
                 }
             }
             get
