@@ -193,7 +193,7 @@ namespace ObneRia.Droid.Views
             set
             {
                 _UI_feed_Item_Image_Height = value;
-                if (FeedItemImageView != null)
+                if (FeedItemImage != null)
                 {
                     LayoutParams imageParams = FeedItemImage.LayoutParameters;
                     // Styling values are in dp and are converted to pixels for the current screen
@@ -215,7 +215,7 @@ namespace ObneRia.Droid.Views
             set
             {
                 _UI_feed_Item_Image_Width = value;
-                if (FeedItemImageView != null)
+                if (FeedItemImage != null)
                 {
                     LayoutParams imageParams = FeedItemImage.LayoutParameters;
                     imageParams.Width = SizeUtils.ConvertDpToPixel(_UI_feed_Item_Image_Width);
