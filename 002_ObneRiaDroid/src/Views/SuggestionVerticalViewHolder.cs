@@ -140,9 +140,15 @@ namespace ObneRia.Droid.Views
 			set
 			{
 				itemDate = value;
-				// The default date means "no date yet"; leaving the labels untouched avoids
+				// The default date means "no date yet"; clearing the labels avoids
 				// showing the year-1 date that DateTime.MinValue would format to.
-				if (itemDate == default(DateTime)) return;
+				if (itemDate == default(DateTime))
+				{
+					if (FeedItemDescription != null) FeedItemDescription.Text = ItemDescription;
+					if (FeedItemDateLabel1 != null) FeedItemDateLabel1.Text = "";
+					if (FeedItemDateLabel2 != null) FeedItemDateLabel2.Text = "";
+					return;
+				}
 				
 				//Description Setup
 				if (FeedItemDescription != null)
@@ -361,7 +367,7 @@ namespace ObneRia.Droid.Views
 					// This looks the recycler up again from itemView; the null check above has
 					// already decided which kind of row this is.
 					FeedItemRecyclerView = itemView.FindViewById<MvxRecyclerViewExtended>(Resource.Id.feed_item_tile_view_feed_item_view);
-					FeedItemRecyclerView.Layoutmanager.Orientation = LinearLayoutManager.Vertical;
+					FeedItemRecyclerView.Layoutmanager.Orientation = LinearLayoutManager.Horizontal;
 
 					FeedItemRecyclerView.Layoutmanager.RecycleChildrenOnDetach = true;
 					FeedItemRecyclerView.isDebug = false;
