@@ -279,7 +279,7 @@ namespace ObneRia.Droid.Views
                 if (isNavbarHidden != value)
                 {
                     isNavbarHidden = value;
-                    locationButtonNavbarView.Visibility = ViewStates.Visible;
+                    locationButtonNavbarView.Visibility = isNavbarHidden ? ViewStates.Gone : ViewStates.Visible;
                 }
             }
         }
