@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
@@ -170,6 +171,21 @@ namespace ObneRia.Tests
             Assert.Empty(owls.Venues.Results);
             Assert.Equal("Lakeshore Hall", hall.Venues.Results.Single().name);
             Assert.Equal("Chicago", hall.Events.Results.Single().City.Text.Name);
+
+            // On a phone whose language writes decimals with a comma, the location still narrows
+            // the events to the nearby one.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var chicago = new Location { latitude = 41.8781, longitude = -87.6298 };
+                var near = await suggestions.GetSuggestions("midnight owls", 0, chicago);
+                Assert.Equal(new[] { 102 }, near.Events.Results.Select(e => e.Id));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -238,6 +238,13 @@ namespace ObneRia.Tests
             TypeExpiry(current, thisMonth);
             Assert.NotEqual(thisMonth, current.ExpirationDateText);
 
+            // A month of "00" is refused as it is typed, so the year never completes a date that
+            // cannot be read.
+            var zero = await Open<CreditCardViewModel, CreditCard>(new CreditCard());
+            foreach (var key in "0034")
+                zero.ExpirationDateText += key;
+            Assert.Equal("03/4", zero.ExpirationDateText);
+
             Assert.False(card.IsDoneEnabled);
             TypeExpiry(card, "12/34");
             Assert.Equal("12/34", card.ExpirationDateText);
