@@ -15,13 +15,13 @@ namespace ObneRia.Droid.Views
     {
         public SuggestionEventViewHolder(Android.Views.View itemView, IMvxAndroidBindingContext context) : base(itemView, context)
         {
-            EventTitleLabel = itemView.FindViewById<LabelCustomizable>(2131296777);
-            EventName = itemView.FindViewById<LabelCustomizable>(2131296779);
-            DayOfTheMonth = itemView.FindViewById<LabelCustomizable>(2131296778);
-            Month = itemView.FindViewById<LabelCustomizable>(2131296781);
-            EventTimeAndLocation = itemView.FindViewById<LabelCustomizable>(2131296780);
-            DayMonth = itemView.FindViewById<LinearLayout>(2131296776);
-            ArrowImageIndicator = itemView.FindViewById<ImageViewCustomizable>(2131296775);
+            EventTitleLabel = itemView.FindViewById<LabelCustomizable>(Resource.Id.search_suggestion_event_view_EventTitle);
+            EventName = itemView.FindViewById<LabelCustomizable>(Resource.Id.search_suggestion_event_view_eventname);
+            DayOfTheMonth = itemView.FindViewById<LabelCustomizable>(Resource.Id.search_suggestion_event_view_dayofthemonth);
+            Month = itemView.FindViewById<LabelCustomizable>(Resource.Id.search_suggestion_event_view_month);
+            EventTimeAndLocation = itemView.FindViewById<LabelCustomizable>(Resource.Id.search_suggestion_event_view_eventtimeandlocation);
+            DayMonth = itemView.FindViewById<LinearLayout>(Resource.Id.search_suggestion_event_view_Daymonth);
+            ArrowImageIndicator = itemView.FindViewById<ImageViewCustomizable>(Resource.Id.search_suggestion_event_Imageview);
 
             this.DelayBind(() => {
                 var objectList = new System.Collections.Generic.List<CustomizableUIObject>();

@@ -167,9 +167,9 @@ namespace ObneRia.Droid.Views
             switch (viewType)
             {
                 case SuggestionViewModelType.EventWithHeader:
-                    return 2131493030;
+                    return Resource.Layout.search_textv1_header;
                 case SuggestionViewModelType.EventGrid:
-                    return 2131493029;
+                    return Resource.Layout.search_textv1;
                 case SuggestionViewModelType.Performer:
                     styleConfig = suggestionsView.PerformerStyleConfig;
                     break;

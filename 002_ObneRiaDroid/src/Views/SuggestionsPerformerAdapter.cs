@@ -37,8 +37,8 @@ namespace ObneRia.Droid.Views
     {
         public PerformerViewHolder(Android.Views.View itemView, IMvxAndroidBindingContext context): base(itemView, context)
         {
-            PerformerName = itemView.FindViewById<LabelCustomizable>(2131296784);
-            PerformerImage = itemView.FindViewById<MvxImageViewCustomizable>(2131296783);
+            PerformerName = itemView.FindViewById<LabelCustomizable>(Resource.Id.search_suggestion_performer_name);
+            PerformerImage = itemView.FindViewById<MvxImageViewCustomizable>(Resource.Id.search_suggestion_performer_image);
 
             this.DelayBind(() => {
 
