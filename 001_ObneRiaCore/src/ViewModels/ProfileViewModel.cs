@@ -178,7 +178,7 @@ namespace ObneRia.Core.ViewModels
             Orders.Clear();
             var loadVersion = ++ordersLoadVersion;
 
-            var getUser = await ServiceUtility.ExecuteAsync<List<Order>>(false, "", "", "", null, null,
+            var orders = await ServiceUtility.ExecuteAsync<List<Order>>(false, "", "", "", null, null,
                                                                          "", "", "", "", "", "", "", "", "", "", null, null,
                                                                          "", "", "", "", "", "", null, () => orderService.GetUserOrders(LoadCount, SelectedOrderType));
 
@@ -187,14 +187,14 @@ namespace ObneRia.Core.ViewModels
 
             // On failure the list stays cleared and HaveOrderToDisplay stays true, so the
             // empty-state text is not shown.
-            if(getUser == null)
+            if(orders == null)
             {
 				return;
             }
 
-            HaveMoreOrders = getUser.Count > 0 ;
+            HaveMoreOrders = orders.Count > 0 ;
 
-            foreach (var order in getUser)
+            foreach (var order in orders)
             {
                 var orderVM = new OrderItemViewModel(orderService, externalMaps, userService);
                 orderVM.Prepare(order);
@@ -237,19 +237,19 @@ namespace ObneRia.Core.ViewModels
         /// </summary>
         public async Task LoadMoreOrders()
         {
-            var getUser = await ServiceUtility.ExecuteAsync<List<Order>>(false, "", "", "", null, null,
+            var orders = await ServiceUtility.ExecuteAsync<List<Order>>(false, "", "", "", null, null,
                                                                          "", "", "", "", "", "", "", "", "", "", null, null,
                                                                          "", "", "", "", "", "", null, () => orderService.GetUserOrders(LoadCount, SelectedOrderType));
 
-            if (getUser == null)
+            if (orders == null)
             {
                 return;
             }
 
             // An empty page does not advance the list but still increments LoadCount below.
-            HaveMoreOrders = getUser.Count > 0;
+            HaveMoreOrders = orders.Count > 0;
 
-            foreach (var order in getUser)
+            foreach (var order in orders)
             {
                 var orderVM = new OrderItemViewModel(orderService, externalMaps, userService);
                 orderVM.Prepare(order);

@@ -219,10 +219,10 @@ namespace ObneRia.Core.ViewModels
                     IsLoadingMore = false;
                     return;
                 }
-                foreach (Event notification in searchSuggestions.Events.Results)
+                foreach (Event eventResult in searchSuggestions.Events.Results)
                 {
                     var eventSuggestionViewModel = new EventSuggestionViewModel(navigationService);
-                    eventSuggestionViewModel.Prepare(notification);
+                    eventSuggestionViewModel.Prepare(eventResult);
                     eventSuggestionViewModel.Type = SuggestionViewModelType.Event;
                     SearchSuggestions.Add(eventSuggestionViewModel);
                 }
@@ -342,10 +342,10 @@ namespace ObneRia.Core.ViewModels
             {
                 NumberOfEventResults = searchSuggestions.Events.TotalCount;
                 int i = 0;
-                foreach (Event notification in searchSuggestions.Events.Results)
+                foreach (Event eventResult in searchSuggestions.Events.Results)
                 {
                     var eventSuggestionViewModel = new EventSuggestionViewModel(navigationService);
-                    eventSuggestionViewModel.Prepare(notification);
+                    eventSuggestionViewModel.Prepare(eventResult);
                     // Only the first event of the first page carries the section header; events
                     // from later pages are never headers.
                     eventSuggestionViewModel.Type = i == 0 && LoadCount == 0 ? SuggestionViewModelType.EventWithHeader : SuggestionViewModelType.Event;
@@ -454,10 +454,10 @@ namespace ObneRia.Core.ViewModels
             var SearchHistoryTable = await this.recentSearchHistory.GetAll();
             SearchHistoryTable.Reverse();
             var i = 0;
-            foreach (RecentSearchHistory notification in SearchHistoryTable)
+            foreach (RecentSearchHistory recentSearch in SearchHistoryTable)
             {
                 var RecentSearchHistoryViewModel = new RecentSearchHistoryViewModel(this);
-                RecentSearchHistoryViewModel.Prepare(notification);
+                RecentSearchHistoryViewModel.Prepare(recentSearch);
                 RecentSearchHistoryViewModel.IsFirst = (i == 0);
                 this.SearchHistories.Add(RecentSearchHistoryViewModel);
                 i++;
