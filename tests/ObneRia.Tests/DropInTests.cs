@@ -14,7 +14,7 @@ namespace ObneRia.Tests
     {
     }
 
-    /// <summary>The Drop-in request the membership screens build (003's binding) and the payment it brings back.</summary>
+    /// <summary>The Drop-in request the membership screens build (the ComBraintreepaymentsApiDropin binding) and the payment it brings back.</summary>
     [Collection("Android")]
     public class DropInTests
     {

@@ -1,4 +1,4 @@
-// Stands in for the Braintree Android libraries beside the Drop-in binding (003): BraintreeFragment,
+// Stands in for the Braintree Android libraries beside the Drop-in binding (ComBraintreepaymentsApiDropin): BraintreeFragment,
 // the models (Configuration, PaymentMethodNonce, GooglePaymentRequest) and the Drop-in's result, activity
 // and payment method types. The Drop-in activity takes no payment: it answers Result.Canceled (the customer
 // backed out) unless a test's own call to DropInActivity.PayWith set the next answer; a request without

@@ -1,5 +1,5 @@
 // Stands in for the Java side of the Braintree Drop-in's DropInRequest (com.braintreepayments.api.dropin),
-// which 003's binding calls through JNIEnv: the request keeps its settings in its fields and getIntent
+// which the ComBraintreepaymentsApiDropin binding calls through JNIEnv: the request keeps its settings in its fields and getIntent
 // gives the Intent that starts the Drop-in activity with the request under EXTRA_CHECKOUT_REQUEST.
 // Only the methods the app calls are here.
 using Android.Content;
