@@ -568,7 +568,7 @@ namespace ObneRia.Droid
 
         public partial class Styleable
         {
-            // The arrays the static constructor in Resource.3.Designer.cs fills in.
+            // The arrays the static constructor in Resource.Styleable.Designer.cs fills in.
             public static int[] ActionBar;
             public static int[] ActionBarLayout;
             public static int[] ActionMenuItemView;
