@@ -75,17 +75,10 @@ namespace ObneRia.Droid
 			{
 				if (value == null)
 					return;
-				if (sendAnalytics == null)
-				{
-					sendAnalytics = value;
-					sendAnalytics.Requested += OnInteractionRequested;
-				}
-				else
-				{
+				if (sendAnalytics != null)
 					sendAnalytics.Requested -= OnInteractionRequested;
-					sendAnalytics = value;
-					sendAnalytics.Requested += OnInteractionRequested;
-				}
+				sendAnalytics = value;
+				sendAnalytics.Requested += OnInteractionRequested;
 			}
 		}
 
