@@ -72,7 +72,7 @@ sealed partial class Api
             ["cities"] = Group(catalog.Cities.Where(city => Catalog.Matches(q, city.Name)).Select(city => (JsonNode)new JsonObject
             {
                 ["id"] = city.Id, ["name"] = city.Name, ["state"] = catalog.StateAbbreviation(city),
-                ["country"] = city.CountryISO, ["latitude"] = (int)city.Latitude, ["longitude"] = (int)city.Longitude, ["postalCode"] = city.PostalCode,
+                ["country"] = city.CountryISO, ["latitude"] = city.Latitude, ["longitude"] = city.Longitude, ["postalCode"] = city.PostalCode,
             })),
         });
     }

@@ -70,17 +70,14 @@ namespace ObneRia.Core.Models
         public string ImageUrl { get; set; }
     }
 
-    /// <summary>
-    /// Latitude and longitude are ints, so any fractional part of the coordinates is lost.
-    /// </summary>
     public class CitySuggest : ISuggestion
     {
         public int id { get; set; }
         public string name { get; set; }
         public string state { get; set; }
         public string country { get; set; }
-        public int latitude { get; set; }
-        public int longitude { get; set; }
+        public double latitude { get; set; }
+        public double longitude { get; set; }
         public string postalCode { get; set; }
     }
 }
