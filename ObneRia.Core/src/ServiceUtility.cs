@@ -292,6 +292,7 @@ namespace ObneRia.Core
 			, string alertMethodNotImplementedExceptionMessage = ""
             , Func<Task> serviceCompletedActionAsync = null
 			, Func<Task<T>> func = null
+			, bool isRetry = false
 		)
         {
             T ret = default(T);
@@ -463,15 +464,16 @@ namespace ObneRia.Core
                 // expired credentials.
                 credentialRepository.AuthToken = "";
                 credentialRepository.TNUserId = "";
-                // The retry passes every argument unchanged; if func keeps raising this error the
-                // method recurses with no limit.
-                ret = await ExecuteAsync<T>(showLoading, alertSuccessTitle, alertSuccessMessage, alertSuccessOkText 
+                // The retry passes every argument unchanged and runs once: if the new session is
+                // refused too, the call ends here with the default result.
+                if (!isRetry)
+                    ret = await ExecuteAsync<T>(showLoading, alertSuccessTitle, alertSuccessMessage, alertSuccessOkText 
                                             , alertSuccessOkAction, alertSuccessOkActionAsync, alertAlreadyCreatedExceptionTitle, alertAlreadyCreatedExceptionMessage, alertRuntimeErrorExceptionTitle
                                             , alertRuntimeErrorExceptionMessage, alertNotFoundExceptionTitle, alertNotFoundExceptionMessage
                                             , alertBadRequestExceptionTitle, alertBadRequestExceptionMessage, alertUnAuthorizedExceptionTitle
                                             , alertUnAuthorizedExceptionMessage, alertUnAuthorizedExceptionAction, alertUnAuthorizedExceptionActionAsync, alertForbiddenExceptionTitle
                                             , alertForbiddenExceptionMessage, alertMethodNotAllowedExceptionTitle, alertMethodNotAllowedExceptionMessage, alertMethodNotImplementedExceptionTitle
-                                            , alertMethodNotImplementedExceptionMessage, serviceCompletedActionAsync, func);
+                                            , alertMethodNotImplementedExceptionMessage, serviceCompletedActionAsync, func, true);
             }
 			return ret;
 		}
@@ -506,6 +508,7 @@ namespace ObneRia.Core
 			, string alertMethodNotImplementedExceptionMessage = ""
 			, Func<Task> serviceCompletedActionAsync = null
 			, Func<Task> func = null
+			, bool isRetry = false
 		)
         {       
 			try
@@ -662,15 +665,16 @@ namespace ObneRia.Core
                 }
                 credentialRepository.AuthToken = "";
                 credentialRepository.TNUserId = "";
-                // Recursive retry with identical arguments, after clearing the token, as in the
-                // generic version.
-                await ExecuteAsync(showLoading, alertSuccessTitle, alertSuccessMessage, alertSuccessOkText
+                // One retry with identical arguments, after clearing the token, as in the generic
+                // version.
+                if (!isRetry)
+                    await ExecuteAsync(showLoading, alertSuccessTitle, alertSuccessMessage, alertSuccessOkText
                                             , alertSuccessOkAction, alertSuccessOkActionAsync, alertAlreadyCreatedExceptionTitle, alertAlreadyCreatedExceptionMessage, alertRuntimeErrorExceptionTitle
                                             , alertRuntimeErrorExceptionMessage, alertNotFoundExceptionTitle, alertNotFoundExceptionMessage
                                             , alertBadRequestExceptionTitle, alertBadRequestExceptionMessage, alertUnAuthorizedExceptionTitle
                                             , alertUnAuthorizedExceptionMessage, alertUnAuthorizedExceptionAction, alertUnAuthorizedExceptionActionAsync, alertForbiddenExceptionTitle
                                             , alertForbiddenExceptionMessage, alertMethodNotAllowedExceptionTitle, alertMethodNotAllowedExceptionMessage, alertMethodNotImplementedExceptionTitle
-                                            , alertMethodNotImplementedExceptionMessage, serviceCompletedActionAsync, func);
+                                            , alertMethodNotImplementedExceptionMessage, serviceCompletedActionAsync, func, true);
             }
 		}
     }
