@@ -29,6 +29,7 @@ namespace ObneRia.Core.ViewModels
         private string deliveryMethodInfo;
         private string ticketImportantNotes;
         private string paymentMethod;
+        private bool isFullOrderDetailRequestDone;
 
         public Order CurrentOrderDetailed
         {
@@ -37,7 +38,7 @@ namespace ObneRia.Core.ViewModels
             {
                 currentOrderDetailed = value;
                 // A response without an Event leaves the "Loading..." texts in place and raises no
-                // change. ShowLocation waits on Event becoming non-null.
+                // change. ShowLocation waits on Event becoming non-null or the request ending.
                 if (currentOrderDetailed.Event != null)
                 {
                     this.RaisePropertyChanged(() => CurrentOrderDetailed);
@@ -84,7 +85,7 @@ namespace ObneRia.Core.ViewModels
             this.currentUser = await this.userService.GetCurrentUser(false);
             DeliveryEmail = currentUser.EmailAddress;
             await GetFullOrderDetail();
-
+            isFullOrderDetailRequestDone = true;
         }
 
 
@@ -106,16 +107,16 @@ namespace ObneRia.Core.ViewModels
 
             if (currentOrderDetailed.Event == null)
             {
-                // Polls every 100 ms with no time limit. If the detail request fails or returns no
-                // Event, this loop never ends and the loading dialog stays up.
-                while (currentOrderDetailed.Event == null)
+                // Polls every 100 ms until the detail request is done. If it failed or returned no
+                // Event, the venue of the summary order is shown below.
+                while (currentOrderDetailed.Event == null && !isFullOrderDetailRequestDone)
                 {
                     await Task.Delay(100).ConfigureAwait(true);
                 }
 
             }
 
-            Event response = await ServiceUtility.ExecuteAsync<Event>(false, "", "", "", null, null, "", "", "", "", "", "", "","", "", "", null, null, "", "", "", "", "", "",null,
+            Event response = currentOrderDetailed.Event == null ? null : await ServiceUtility.ExecuteAsync<Event>(false, "", "", "", null, null, "", "", "", "", "", "", "","", "", "", null, null, "", "", "", "", "", "",null,
                                                                       () => { return orderService.GetEventById(currentOrderDetailed.Event.eventId); }
                                                                      );
 
@@ -150,9 +151,9 @@ namespace ObneRia.Core.ViewModels
             {
                 await DialogsUtility.ShowLoadingAsync();
 
-                // Polls until the notes change from the placeholder. Empty notes from the server
-                // still read as "Loading...", so this loop can spin without end.
-                while (TicketImportantNotes == loadingString)
+                // Polls until the notes change from the placeholder or the detail request is done,
+                // as empty notes from the server still read as "Loading...".
+                while (TicketImportantNotes == loadingString && !isFullOrderDetailRequestDone)
                 {
                     await Task.Delay(100).ConfigureAwait(true);
                 }
