@@ -243,8 +243,7 @@ namespace ObneRia.Core.ViewModels
 
         private async Task CreateCheckoutOrder()
         {
-            // The line item id is fixed here rather than coming from checkoutViewModelInput.
-            var postRequest = new ProductLineItemPostRequest(1680148723);
+            var postRequest = new ProductLineItemPostRequest(checkoutViewModelInput.TicketData.Id);
             CurrentCheckoutOrder = await checkoutService.CreateCheckoutOrder(postRequest);
         }
 
