@@ -77,7 +77,7 @@ namespace ObneRia.Droid
             public const int tnbluecolor = 0x7f050016;
             public const int white = 0x7f050017;
             public const int whiteOpaque = 0x7f050018;
-            // The ids UISearchBarCustomizable holds as literals for the search field's colour and text colour.
+            // The search field's colour and text colour, which UISearchBarCustomizable reads.
             public const int search_view_color = 2131099787;
             public const int search_text_color = 2131099764;
         }

@@ -19,12 +19,12 @@ namespace ObneRia.Droid
     public class UINavButtonCustomizable : LinearLayout, IUICustomizable
     {
         /// <summary>
-        /// These are fixed compiled resource ids. They must match the generated values or
-        /// FindViewById will return null.
+        /// The resource ids come from Resource, so they follow it when the resources are
+        /// regenerated.
         /// </summary>
-        private const int NavButtonLayoutId = 2131492992;
-        private const int ButtonImageId = 2131296669;
-        private const int ButtonLabelId = 2131296670;
+        private const int NavButtonLayoutId = Resource.Layout.navbutton_view;
+        private const int ButtonImageId = Resource.Id.nav_image;
+        private const int ButtonLabelId = Resource.Id.nav_label;
 
         private Drawable imagesrc;
         private string buttontext;

@@ -23,17 +23,17 @@ namespace ObneRia.Droid
     public class UISearchBarCustomizable : Android.Support.V7.Widget.Toolbar, IUICustomizable
     {
         /// <summary>
-        /// These are compiled resource ids fixed as literals. If the resources are regenerated with
-        /// different ids, these lookups return null or the wrong views.
+        /// The resource ids come from Resource, so they follow it when the resources are
+        /// regenerated. The search icon's drawable has no Resource name and stays a literal.
         /// </summary>
-        private const int SearchBarLayoutId = 2131493032;
-        private const int SearchViewId = 2131296792;
-        private const int SearchIconId = 2131296770;
-        private const int SearchEditTextId = 2131296774;
-        private const int CloseButtonId = 2131296443;
-        private const int SearchViewColorId = 2131099787;
+        private const int SearchBarLayoutId = Resource.Layout.searchbar;
+        private const int SearchViewId = Resource.Id.searchbar_search_view;
+        private const int SearchIconId = Resource.Id.search_mag_icon;
+        private const int SearchEditTextId = Resource.Id.search_src_text;
+        private const int CloseButtonId = Resource.Id.close_label;
+        private const int SearchViewColorId = Resource.Color.search_view_color;
         private const int SearchIconDrawableId = 2131230756;
-        private const int SearchTextColorId = 2131099764;
+        private const int SearchTextColorId = Resource.Color.search_text_color;
 
         private string _UI_color;
         private string _UI_text_Color;
