@@ -45,8 +45,11 @@ namespace ObneRia.Core.ViewModels
 
         private async Task ClearRecentSearchHistory()
         {
-            // This clears all stored history through the parent, not just this entry.
-            await this.suggestionsViewModel.RemoveRecentSearchHistoryData();
+            // This clears all stored history through the parent, not just this entry. Every row is
+            // bound to the one clear button, so only a row still shown acts: the first one to run
+            // empties the list.
+            if (this.suggestionsViewModel.SearchHistories.Contains(this))
+                await this.suggestionsViewModel.RemoveRecentSearchHistoryData();
         }
     }
 }

@@ -54,7 +54,8 @@ namespace ObneRia.Droid.Views
                 views.Add(new CustomizableUIObject(ArrowImageIndicator, "arrow_image"));
                 views.Add(new CustomizableUIObject(RecentSearchHistoryLabel, "search_history_label"));
                 // The clear button and title are shared by all rows, so every row registers them
-                // again, and every row's clear command is bound to the one button.
+                // again, and every row's clear command is bound to the one button; only the first
+                // of them to run clears.
                 views.Add(new CustomizableUIObject(RecentSearchHistoryClear, "clear_button"));
                 views.Add(new CustomizableUIObject(RecentSearchHistoryTitle, "recent_searches_label"));
                 this.AddCustomizableUIObjects(views);
