@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
@@ -9,6 +10,7 @@ using ObneRia.Core;
 using ObneRia.Core.HelperClasses;
 using ObneRia.Core.Models;
 using ObneRia.Core.Services;
+using ObneRia.Core.ViewModels;
 using Xunit;
 
 namespace ObneRia.Tests
@@ -115,6 +117,46 @@ namespace ObneRia.Tests
             Assert.NotEmpty(segments);
             Assert.NotEqual("expired-token", fixture.Credentials.AuthToken);
             Assert.False(string.IsNullOrEmpty(fixture.Credentials.AuthToken));
+
+            // A call refused again on the new session is retried once, not without end.
+            int calls = 0, voidCalls = 0;
+            var refused = await ServiceUtility.ExecuteAsync(async () => ++calls < 50 ? throw new AuthorizationTokenErrorServiceException() : "answered");
+            await ServiceUtility.ExecuteAsync(func: async () => { if (++voidCalls < 50) throw new AuthorizationTokenErrorServiceException(); });
+            Assert.Null(refused);
+            Assert.Equal(new[] { 2, 2 }, new[] { calls, voidCalls });
+        }
+
+        [Fact]
+        public async Task OrderWhoseDetailFailsStillShowsItsVenueAndNotes()
+        {
+            await Mvx.Resolve<IUserService>().Register(NewEmail(), "secret1");
+            var order = Mvx.IocConstruct<OrderItemViewModel>();
+            order.Prepare(new Order { orderId = 1, venueName = "Riverside Arena", venueAddress = "1 River Rd, Austin, TX" });
+            // The new user has no order 1, so the detail request fails.
+            await order.Initialize();
+            var dialogs = (UserDialogsStandIn)DialogsUtility.UserDialogs;
+
+            foreach (var (command, title) in new[] { (order.ShowLocationCommand, "Riverside Arena"), (order.ShowTicketNotesCommand, "Important Notes") })
+            {
+                var shown = command.ExecuteAsync();
+                for (var i = 0; i < 100 && !(dialogs.Current is AlertConfig alert && alert.Title == title); i++)
+                    await Task.Delay(50);
+                Assert.True(dialogs.Dismiss(), title);
+                await shown;
+                Assert.False(dialogs.IsLoading);
+            }
+        }
+
+        [Fact]
+        public async Task CheckoutOrdersTheChosenTicket()
+        {
+            var checkout = Mvx.IocConstruct<CheckoutViewModel>();
+            checkout.Prepare(new CheckoutViewModelInput(new TicketData { Id = 5001, Splits = new List<int> { 1, 2, 4 } }, new Event(), false));
+
+            await checkout.Initialize();
+
+            Assert.Equal(5001, checkout.CurrentCheckoutOrder.Cart.LineItems[0].productId);
+            Assert.Equal("$85", checkout.TotalText);
         }
 
         [Fact]
@@ -163,6 +205,7 @@ namespace ObneRia.Tests
 
             var owls = await suggestions.GetSuggestions("midnight owls", 0, null);
             var hall = await suggestions.GetSuggestions("lakeshore", 0, null);
+            var austin = await suggestions.GetSuggestions("austin", 0, null);
 
             // The band's past show is not offered.
             Assert.Equal(new[] { 101, 102 }, owls.Events.Results.Select(e => e.Id));
@@ -171,6 +214,8 @@ namespace ObneRia.Tests
             Assert.Empty(owls.Venues.Results);
             Assert.Equal("Lakeshore Hall", hall.Venues.Results.Single().name);
             Assert.Equal("Chicago", hall.Events.Results.Single().City.Text.Name);
+            // A city keeps its position to the fraction of a degree.
+            Assert.Equal(30.2672, austin.Cities.Results.Single().latitude);
 
             // On a phone whose language writes decimals with a comma, the location still narrows
             // the events to the nearby one.
